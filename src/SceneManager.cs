@@ -2,7 +2,6 @@ using CocosSharp;
 using Microsoft.AppCenter.Analytics;
 using Obnelio.ToadsWorld.Scenes;
 using Obnelio.ToadsWorld.Services;
-using Obnelio.ToadsWorld.Settings;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;

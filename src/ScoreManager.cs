@@ -294,7 +294,7 @@ namespace Obnelio.ToadsWorld
                 return new T();
             }
 
-            string decrypted = SecurityService.Decrypt(encryptedJson, "");
+            string decrypted = SecurityService.Decrypt(encryptedJson, "SCORE_ENCRYPTION_KEY_PLACEHOLDER");
 
             if (decrypted == null)
             {

@@ -232,7 +232,7 @@ namespace Obnelio.ToadsWorld
 
             if (!string.IsNullOrEmpty(encryptedValue))
             {
-                decryptValue = SecurityService.Decrypt(encryptedValue, "");
+                decryptValue = SecurityService.Decrypt(encryptedValue, "SETTINGS_ENCRYPTION_KEY_PLACEHOLDER");
             }
 
             return decryptValue;

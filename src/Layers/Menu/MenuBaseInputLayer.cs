@@ -39,7 +39,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
             _inputElements.Add(node);
         }
 
-        protected void AddInputElements(System.Collections.Generic.IEnumerable<CCNode> nodes)
+        protected void AddInputElements(params CCNode[] nodes)
         {
             _inputElements.AddRange(nodes);
         }

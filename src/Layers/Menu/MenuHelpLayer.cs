@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Obnelio.ToadsWorld.Helpers;
-using Obnelio.ToadsWorld.Levels;
 using CocosSharp;
 
 namespace Obnelio.ToadsWorld.Layers.Menu

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CocosSharp;
-using Obnelio.ToadsWorld.GameObjects;
 using Obnelio.ToadsWorld.Helpers;
-using Obnelio.ToadsWorld.Levels;
 using Obnelio.ToadsWorld.Score;
 
 namespace Obnelio.ToadsWorld.Layers.Menu

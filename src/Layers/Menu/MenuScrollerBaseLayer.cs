@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CocosSharp;
 using Obnelio.ToadsWorld.Helpers;
-using Obnelio.ToadsWorld.Managers.ScoreManagement;
 
 namespace Obnelio.ToadsWorld.Layers.Menu
 {
