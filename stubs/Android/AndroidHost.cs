@@ -133,19 +133,21 @@ namespace Android.App
                 var world = parent.Concat(node.NodeToParentTransform());
                 var box = world.Transform(new CCRect(0, 0, node.ContentSize.Width, node.ContentSize.Height));
                 var center = new CCPoint((box.MinX + box.MaxX) / 2, (box.MinY + box.MaxY) / 2);
-                if (!clip.Value.ContainsPoint(center)) return;
+                bool shown = clip.Value.ContainsPoint(center);
                 switch (node)
                 {
-                    case CCMenuItem item:
+                    case CCMenuItem item when shown:
                         var images = new List<string>();
                         void Names(CCNode n) { if (n is CCSprite s && s.Visible) images.Add(s.SpriteFrame.Name); n.Children?.ToList().ForEach(Names); }
                         Names(item);
                         lines.Add($"button {string.Join(" + ", images)} tap {center}");
                         return;
-                    case CCLabel label when label.Text.Length > 0:
+                    case CCMenuItem:
+                        return;
+                    case CCLabel label when shown && label.Text.Length > 0:
                         lines.Add($"label \"{label.Text.Replace("\n", " ")}\" at {center}");
                         break;
-                    case CCSprite sprite:
+                    case CCSprite sprite when shown:
                         lines.Add($"sprite {sprite.SpriteFrame.Name} at {center}");
                         break;
                     case CCGeometryNode geometry:

@@ -135,6 +135,7 @@ namespace Box2D.Dynamics
     {
         internal b2Shape Shape;
         internal float Restitution;
+        internal float Friction;
         internal bool IsSensor;
 
         public b2Body Body { get; internal set; }
@@ -161,7 +162,7 @@ namespace Box2D.Dynamics
             b2Shape shape = def.shape is b2PolygonShape polygon
                 ? new b2PolygonShape { Vertices = polygon.Vertices.ToArray() }
                 : new b2CircleShape { Radius = ((b2CircleShape)def.shape).Radius };
-            var fixture = new b2Fixture { Shape = shape, Restitution = def.restitution, IsSensor = def.isSensor, Body = this };
+            var fixture = new b2Fixture { Shape = shape, Restitution = def.restitution, Friction = def.friction, IsSensor = def.isSensor, Body = this };
             Fixtures.Add(fixture);
             if (Type == b2BodyType.b2_dynamicBody)
             {
@@ -290,7 +291,8 @@ namespace Box2D.Dynamics
         }
 
         /// <summary>Pushes the dynamic body (both, by mass, when both are dynamic) out along the normal
-        /// from a to b, and reflects the closing speed with the larger restitution.</summary>
+        /// from a to b, reflects the closing speed with the larger restitution, and slows the sliding
+        /// speed by friction (the geometric mean of both frictions).</summary>
         private static void Resolve(b2Fixture fa, b2Fixture fb, b2Vec2 normal, float depth)
         {
             var a = fa.Body;
@@ -306,6 +308,13 @@ namespace Box2D.Dynamics
             float impulse = -(1 + restitution) * closing / (invA + invB);
             a.LinearVelocity -= (impulse * invA) * normal;
             b.LinearVelocity += (impulse * invB) * normal;
+
+            var tangent = new b2Vec2(-normal.y, normal.x);
+            float sliding = (b.LinearVelocity - a.LinearVelocity).Dot(tangent);
+            float maxFriction = (float)Math.Sqrt(fa.Friction * fb.Friction) * impulse;
+            float friction = Math.Max(-maxFriction, Math.Min(maxFriction, -sliding / (invA + invB)));
+            a.LinearVelocity -= (friction * invA) * tangent;
+            b.LinearVelocity += (friction * invB) * tangent;
         }
 
         private static b2Vec2[] WorldVertices(b2Fixture fixture) =>
