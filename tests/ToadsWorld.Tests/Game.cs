@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -53,6 +54,11 @@ namespace ToadsWorld.Tests
             return game;
         }
 
+        public Obnelio.ToadsWorld.Layers.Game.FrogLayer FrogLayer =>
+            Host.RunningScene.Children[0].Children.OfType<Obnelio.ToadsWorld.Layers.Game.FrogLayer>().First();
+
+        public Obnelio.ToadsWorld.Objects.Frog.Frog Frog => FrogLayer.Frog;
+
         public string SceneName => Host.RunningScene?.GetType().Name;
 
         public string[] Screen => Host.Screen().ToArray();
@@ -61,13 +67,24 @@ namespace ToadsWorld.Tests
 
         public void Run(float seconds) => Host.RunFrames(seconds);
 
+        /// <summary>Where the screen shows the first line that contains the text.</summary>
+        public CCPoint Where(string text) => At(Screen.First(l => l.Contains(text)));
+
         /// <summary>Taps the button whose images include the named sprite, as the screen shows it.</summary>
-        public void TapButton(string spriteName)
+        public void TapButton(string spriteName) => TapAt(At(Screen.First(l => l.StartsWith("button ") && l.Contains(spriteName))));
+
+        public void Tap(string text) => TapAt(Where(text));
+
+        private void TapAt(CCPoint at)
         {
-            var line = Screen.First(l => l.StartsWith("button ") && l.Contains(spriteName));
-            var at = line.Substring(line.LastIndexOf(" tap ") + 5).Split(',');
-            Host.Tap(float.Parse(at[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(at[1], System.Globalization.CultureInfo.InvariantCulture));
+            Host.Tap(at.X, at.Y);
             Run(0.1f);
+        }
+
+        private static CCPoint At(string line)
+        {
+            var at = line.Substring(line.LastIndexOf(' ') + 1).Split(',');
+            return new CCPoint(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
         }
 
         public void Key(CCKeys key)

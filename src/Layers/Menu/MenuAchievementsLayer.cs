@@ -59,7 +59,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
         public override void InitMenu()
         {
             // The active group must be evaluated before the title is picked and the keys are read.
-            // The title switch covers groups 0 to 9 only.
+            // Once every stage is done, the last stage's title stays.
             Obnelio.ToadsWorld.Achievements.Achievements achievements = SceneManager.Current.GetScore().GetAchievements();
             achievements.EvaluateActiveAchievemenetGroup();
 
@@ -74,6 +74,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
                 case 6: MenuTitle = "sprite_text_menu_goals_stage7.png"; break;
                 case 7: MenuTitle = "sprite_text_menu_goals_stage8.png"; break;
                 case 8: MenuTitle = "sprite_text_menu_goals_stage9.png"; break;
+                default:
                 case 9: MenuTitle = "sprite_text_menu_goals_stage10.png"; break;
             }
 
