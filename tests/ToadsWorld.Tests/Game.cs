@@ -67,6 +67,18 @@ namespace ToadsWorld.Tests
 
         public void Run(float seconds) => Host.RunFrames(seconds);
 
+        /// <summary>Runs frames until the condition holds, giving the game's background tasks time to finish.</summary>
+        public bool RunUntil(Func<bool> condition, float seconds)
+        {
+            for (int frame = 0; frame < seconds * 60; frame++)
+            {
+                if (condition()) return true;
+                Host.Frame();
+                System.Threading.Thread.Sleep(1);
+            }
+            return condition();
+        }
+
         /// <summary>Where the screen shows the first line that contains the text.</summary>
         public CCPoint Where(string text) => At(Screen.First(l => l.Contains(text)));
 
