@@ -23,7 +23,10 @@ for (int i = 0; i < args.Length; i++)
     }
 }
 
-var host = new AndroidHost(typeof(MainActivity), Path.Combine(AppContext.BaseDirectory, "Content"), data, width, height, touch, keyboard, gamepad);
+var host = new AndroidHost(typeof(MainActivity), Path.Combine(AppContext.BaseDirectory, "Content"), data, width, height, touch, keyboard, gamepad)
+{
+    RealTime = true
+};
 Console.WriteLine($"Screen {width}x{height}, design resolution {host.GameView.DesignResolution.Width}x{host.GameView.DesignResolution.Height}. Type help for the commands.");
 float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 string line;

@@ -54,8 +54,20 @@ namespace Android.App
             else _uiQueue.Enqueue(action);
         }
 
+        /// <summary>Paces frames at 60 a second, as a device does; otherwise they run as fast as they can.</summary>
+        public bool RealTime { get; set; }
+
+        private readonly System.Diagnostics.Stopwatch _clock = System.Diagnostics.Stopwatch.StartNew();
+        private double _nextFrame;
+
         public void Frame()
         {
+            if (RealTime)
+            {
+                _nextFrame = Math.Max(_nextFrame + FrameTime, _clock.Elapsed.TotalSeconds - FrameTime);
+                var wait = _nextFrame - _clock.Elapsed.TotalSeconds;
+                if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+            }
             while (_uiQueue.TryDequeue(out var action)) action();
             GameView.Director.Update(FrameTime);
         }

@@ -19,6 +19,13 @@ namespace ToadsWorld.Tests
     /// </summary>
     public class Game
     {
+        static Game()
+        {
+            // The game starts a task every half second of play; frames run faster than that here,
+            // so the pool gets threads at once rather than after its injection delay.
+            System.Threading.ThreadPool.SetMinThreads(16, 16);
+        }
+
         public AndroidHost Host { get; }
         public string DataFolder { get; }
 
@@ -74,7 +81,7 @@ namespace ToadsWorld.Tests
             {
                 if (condition()) return true;
                 Host.Frame();
-                System.Threading.Thread.Sleep(1);
+                System.Threading.Thread.Sleep(4);
             }
             return condition();
         }

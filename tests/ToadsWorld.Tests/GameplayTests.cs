@@ -247,8 +247,7 @@ namespace ToadsWorld.Tests
             var game = Playing();
             game.Run(0.1f);
             game.Host.TouchDown(400, 160);
-            for (int i = 0; i < 60 * 15 && SceneManager.Current.GetCurrentLevel() == 1; i++) game.Host.Frame();
-            Assert.Equal(2, SceneManager.Current.GetCurrentLevel());
+            Assert.True(game.RunUntil(() => SceneManager.Current.GetCurrentLevel() == 2, 15f));
             float bonus = Score.GetTimeBonus().GetLastLevelBonusTime();
             Assert.True(bonus > 25);
             var saved = ScoreManager.Current.GetLevelScores().Single();
@@ -329,18 +328,28 @@ namespace ToadsWorld.Tests
         }
 
         [Fact]
-        public void AchievementsShowWhilePlayingThenStageCompleteAndAreSaved()
+        public void AnAchievementShowsAsAMessageWhilePlaying()
         {
             var game = Playing();
-            var achievements = Score.GetAchievements();
+            Score.GetAchievements().AddNewAchievementToQueueAndPersist("kAchievementKey12");
+            Assert.True(game.RunUntil(() => game.Shows("label \"Mosquito Muncher\""), 1f));
+            Assert.Equal("kAchievementKey12", ScoreManager.Current.GetUnlockedAchievements().Single().AchievementKey);
+        }
+
+        [Fact]
+        public void TheLastAchievementOfAStageAdvancesTheStageAndQueuesStageComplete()
+        {
+            Game.ResetSingletons();
+            var achievements = new Obnelio.ToadsWorld.Achievements.Achievements();
+            new Game().Run(1.5f);
             Assert.Equal(new[] { "kAchievementKey12", "kAchievementKey21", "kAchievementKey28" }, achievements.GetCurrentActiveGroupAchievementKeys());
-            achievements.AddNewAchievementToQueueAndPersist("kAchievementKey12");
             achievements.AddNewAchievementToQueueAndPersist("kAchievementKey21");
+            achievements.AddNewAchievementToQueueAndPersist("kAchievementKey12");
+            Assert.Equal(0, achievements.ActiveAchievementGroup);
             achievements.AddNewAchievementToQueueAndPersist("kAchievementKey28");
             Assert.Equal(1, achievements.ActiveAchievementGroup);
-            Assert.True(game.RunUntil(() => game.Shows("label \"Mosquito Muncher\""), 1f));
-            Assert.True(game.RunUntil(() => game.Shows("label \"Getting the flow\""), 5f));
-            Assert.True(game.RunUntil(() => game.Shows("label \"Stage 1 complete\""), 10f));
+            var queue = new[] { 1, 2, 3, 4, 5 }.Select(_ => achievements.GetNextAchievementKeyFromQueueIfAvailable()).ToArray();
+            Assert.Equal(new[] { "kAchievementKey21", "kAchievementKey12", "kAchievementKey28", "Stage 1 complete", null }, queue);
             Assert.Equal(3, ScoreManager.Current.GetUnlockedAchievements().Count);
         }
     }
