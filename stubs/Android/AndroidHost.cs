@@ -54,6 +54,8 @@ namespace Android.App
             else _uiQueue.Enqueue(action);
         }
 
+        internal void Enqueue(Action action) => _uiQueue.Enqueue(action);
+
         /// <summary>Paces frames at 60 a second, as a device does; otherwise they run as fast as they can.</summary>
         public bool RealTime { get; set; }
 

@@ -26,6 +26,7 @@ namespace Android.Gms.Common.Apis
 
     public class GoogleApiClient
     {
+        private readonly Android.App.Activity _activity;
         private readonly IConnectionCallbacks _callbacks;
 
         public interface IConnectionCallbacks
@@ -39,30 +40,37 @@ namespace Android.Gms.Common.Apis
             void OnConnectionFailed(ConnectionResult result);
         }
 
-        private GoogleApiClient(IConnectionCallbacks callbacks) { _callbacks = callbacks; }
+        private GoogleApiClient(Android.App.Activity activity, IConnectionCallbacks callbacks)
+        {
+            _activity = activity;
+            _callbacks = callbacks;
+        }
 
         public bool IsConnected { get; private set; }
 
+        /// <summary>Connects at once; the callback comes on the UI thread, at the host's next frame.</summary>
         public void Connect()
         {
             IsConnected = true;
-            _callbacks.OnConnected(null);
+            _activity.Host.Enqueue(() => _callbacks.OnConnected(null));
         }
 
         public void Disconnect() => IsConnected = false;
 
         public class Builder
         {
+            private readonly Android.App.Activity _activity;
             private readonly IConnectionCallbacks _callbacks;
 
             public Builder(Android.Content.Context context, IConnectionCallbacks callbacks, IOnConnectionFailedListener listener)
             {
+                _activity = (Android.App.Activity)context;
                 _callbacks = callbacks;
             }
 
             public Builder AddApi(Api api) => this;
             public Builder AddScope(Scope scope) => this;
-            public GoogleApiClient Build() => new GoogleApiClient(_callbacks);
+            public GoogleApiClient Build() => new GoogleApiClient(_activity, _callbacks);
         }
     }
 }
