@@ -16,7 +16,7 @@ namespace Android.App
         private readonly ConcurrentQueue<Action> _uiQueue = new ConcurrentQueue<Action>();
         private readonly Thread _uiThread = Thread.CurrentThread;
         private int _nextTouchId;
-        private CCTouch _touch;
+        private readonly List<CCTouch> _touches = new List<CCTouch>();
 
         public Activity Activity { get; }
         public CCGameView GameView { get; }
@@ -79,21 +79,28 @@ namespace Android.App
             for (int i = 0; i < Math.Round(seconds / FrameTime); i++) Frame();
         }
 
+        /// <summary>Puts a finger down; fingers already down stay down.</summary>
         public void TouchDown(float x, float y)
         {
-            _touch = new CCTouch { Id = _nextTouchId++, Location = new CCPoint(x, y) };
-            CCEventDispatcher.DispatchTouch(RunningScene, _touch, TouchPhase.Began);
+            var touch = new CCTouch { Id = _nextTouchId++, Location = new CCPoint(x, y) };
+            _touches.Add(touch);
+            CCEventDispatcher.DispatchTouch(RunningScene, touch, TouchPhase.Began);
         }
 
+        /// <summary>Moves the last finger put down.</summary>
         public void TouchMove(float x, float y)
         {
-            _touch.Location = new CCPoint(x, y);
-            CCEventDispatcher.DispatchTouch(RunningScene, _touch, TouchPhase.Moved);
+            var touch = _touches.Last();
+            touch.Location = new CCPoint(x, y);
+            CCEventDispatcher.DispatchTouch(RunningScene, touch, TouchPhase.Moved);
         }
 
+        /// <summary>Lifts the last finger put down.</summary>
         public void TouchUp()
         {
-            CCEventDispatcher.DispatchTouch(RunningScene, _touch, TouchPhase.Ended);
+            var touch = _touches.Last();
+            _touches.Remove(touch);
+            CCEventDispatcher.DispatchTouch(RunningScene, touch, TouchPhase.Ended);
         }
 
         public void Tap(float x, float y)
