@@ -94,6 +94,14 @@ namespace ToadsWorld.Tests
 
         public void Tap(string text) => TapAt(Where(text));
 
+        /// <summary>Drags sideways from the point by dx.</summary>
+        public void Drag(CCPoint from, float dx)
+        {
+            Host.TouchDown(from.X, from.Y);
+            Host.TouchMove(from.X + dx, from.Y);
+            Host.TouchUp();
+        }
+
         private void TapAt(CCPoint at)
         {
             Host.Tap(at.X, at.Y);

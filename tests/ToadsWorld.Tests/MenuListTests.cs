@@ -149,10 +149,7 @@ namespace ToadsWorld.Tests
             for (int i = 0; i < 10; i++) game.Key(CCKeys.Right);
             Assert.True(game.Shows("sprite sprite_help_7.png"));
 
-            var at = game.Where("sprite sprite_help_7.png");
-            game.Host.TouchDown(at.X, at.Y);
-            game.Host.TouchMove(at.X + 414, at.Y);
-            game.Host.TouchUp();
+            game.Drag(game.Where("sprite sprite_help_7.png"), 414);
             Assert.True(game.Shows("sprite sprite_help_6.png"));
             game.TapButton("sprite_text_button_back.png");
             Assert.Equal("MenuScene", game.SceneName);

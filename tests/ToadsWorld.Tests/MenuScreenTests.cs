@@ -65,9 +65,7 @@ namespace ToadsWorld.Tests
         {
             var game = AtOptions(keyboard: true);
             var knob = game.Where("sprite sprite_ui_slider_indicator.png");
-            game.Host.TouchDown(knob.X, knob.Y);
-            game.Host.TouchMove(knob.X - 1000, knob.Y);
-            game.Host.TouchUp();
+            game.Drag(knob, -1000);
             Assert.Equal(0f, CCAudioEngine.SharedEngine.BackgroundMusicVolume);
 
             game.Key(CCKeys.Down);
@@ -100,9 +98,7 @@ namespace ToadsWorld.Tests
             Assert.Equal("Kermit", SettingsManager.Current.PlayerName);
 
             var knob = game.Where("sprite sprite_ui_slider_indicator.png");
-            game.Host.TouchDown(knob.X, knob.Y);
-            game.Host.TouchMove(knob.X - 1000, knob.Y);
-            game.Host.TouchUp();
+            game.Drag(knob, -1000);
             game.TapButton("sprite_text_button_reset.png");
             Assert.True(game.Host.PressDialogButton("Yes"));
             Assert.Empty(ScoreManager.Current.GetScores());

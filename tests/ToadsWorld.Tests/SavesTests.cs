@@ -21,9 +21,7 @@ namespace ToadsWorld.Tests
             game.Tap("label \"BACK\"");
             game.Tap("label \"X\"");
             var knob = game.Where("sprite sprite_ui_slider_indicator.png");
-            game.Host.TouchDown(knob.X, knob.Y);
-            game.Host.TouchMove(knob.X - 1000, knob.Y);
-            game.Host.TouchUp();
+            game.Drag(knob, -1000);
             game.TapButton("sprite_button_switch_off.png");
             game.Tap("sprite sprite_ui_menu_background2.png");
             game.TapButton("sprite_text_button_input.png");
