@@ -147,7 +147,6 @@ namespace Box2D.Dynamics
         internal b2BodyType Type;
         internal float Mass;
         internal b2Vec2 Force;
-        internal b2World World;
         private bool _awake = true;
         private bool _active = true;
 
@@ -224,7 +223,7 @@ namespace Box2D.Dynamics
 
         public b2Body CreateBody(b2BodyDef def)
         {
-            var body = new b2Body { Type = def.type, Position = def.position, UserData = def.userData, World = this };
+            var body = new b2Body { Type = def.type, Position = def.position, UserData = def.userData };
             body.Next = _bodies.FirstOrDefault();
             _bodies.Insert(0, body);
             return body;
