@@ -33,7 +33,7 @@ namespace ToadsWorld.Tests
             game.Tap("label \"SPACE\"");
             for (int i = 0; i < 5; i++) game.Tap("label \"W\"");
             game.Host.Key(CCKeys.Z, true);
-            Assert.Equal("UnnameQ7 WWW", SceneManagerText(game));
+            Assert.Equal("UnnameQ7 WWW", ShownPlayerName(game));
 
             game.Tap("sprite sprite_ui_menu_background2.png");
             Assert.False(game.Shows("label \"Q\""));
@@ -42,7 +42,7 @@ namespace ToadsWorld.Tests
             Assert.Equal("UnnameQ7 WWW", SettingsManager.Current.PlayerName);
         }
 
-        private static string SceneManagerText(Game game) =>
+        private static string ShownPlayerName(Game game) =>
             game.Screen.First(l => l.StartsWith("label \"Unname")).Split('"')[1].TrimEnd('_');
 
         [Fact]
@@ -57,7 +57,7 @@ namespace ToadsWorld.Tests
             game.Key(CCKeys.Enter);
             game.Key(CCKeys.Up);
             game.Key(CCKeys.Enter);
-            Assert.Equal("Unname4Q", SceneManagerText(game));
+            Assert.Equal("Unname4Q", ShownPlayerName(game));
         }
 
         [Fact]
