@@ -156,5 +156,11 @@ namespace Obnelio.ToadsWorld.Helpers
         {
             return _text;
         }
+
+        public void SetText(string value)
+        {
+            _text = value;
+            Text = _text;
+        }
     }
 }

@@ -87,6 +87,9 @@ namespace ToadsWorld.Tests
         public void ResetAsksFirstThenResetsSettingsScoresAndAchievements()
         {
             var game = AtOptions();
+            game.Tap("sprite sprite_ui_player_textbox.png");
+            game.Tap("label \"Q\"");
+            game.Tap("sprite sprite_ui_menu_background2.png");
             SettingsManager.Current.PlayerName = "Kermit";
             ScoreManager.Current.SaveScore(new Obnelio.ToadsWorld.Score.Score { PlayerName = "Kermit", Level = 2, ScoreValue = 900 });
             ScoreManager.Current.SaveAchievements("kAchievementKey12");
@@ -107,6 +110,8 @@ namespace ToadsWorld.Tests
             Assert.Equal("Unnamed", SettingsManager.Current.PlayerName);
             Assert.Equal(0.8f, SettingsManager.Current.BackgroundVolume);
             Assert.Equal(knob.X, game.Where("sprite sprite_ui_slider_indicator.png").X);
+            game.TapButton("sprite_text_button_back.png");
+            Assert.Equal("Unnamed", CCUserDefault.SharedUserDefault.GetStringForKey("PlayerName", null));
         }
 
         [Fact]

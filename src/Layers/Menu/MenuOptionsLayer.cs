@@ -211,7 +211,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 				// Achievements are reloaded against the current score right after being reset.
 				ScoreManager.Current.LoadAchievements(SceneManager.Current.GetScore());
 
-				_playerTextField.Text = SettingsManager.Current.PlayerName;
+				_playerTextField.SetText(SettingsManager.Current.PlayerName);
 				_musicVolumeSlider.SetValue(SettingsManager.Current.BackgroundVolume, true);
 				_fxVolumeSlider.SetValue(SettingsManager.Current.FxVolume, true);
 			});
