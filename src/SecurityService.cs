@@ -1,52 +1,53 @@
 using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
 namespace Obnelio.ToadsWorld
 {
     /// <summary>
-    /// Symmetric encryption of saved values: AES with a key derived from the key string, a random IV
-    /// stored in front of the cipher text, and Base64 for storage.
+    /// Authenticated encryption of saved values: AES-GCM with a key derived from the key string, a
+    /// random nonce and the tag stored in front of the cipher text, and Base64 for storage.
     /// </summary>
     public static class SecurityService
     {
+        private const int NonceLength = 12;
+        private const int TagLength = 16;
+
         public static string Encrypt(string value, string key)
         {
-            using (var aes = Aes.Create())
+            byte[] plain = Encoding.UTF8.GetBytes(value);
+            var result = new byte[NonceLength + TagLength + plain.Length];
+            var nonce = new Span<byte>(result, 0, NonceLength);
+            RandomNumberGenerator.Fill(nonce);
+            using (var aes = new AesGcm(DeriveKey(key), TagLength))
             {
-                aes.Key = DeriveKey(key);
-                aes.GenerateIV();
-                byte[] plain = Encoding.UTF8.GetBytes(value);
-                byte[] cipher = aes.EncryptCbc(plain, aes.IV);
-
-                var result = new byte[aes.IV.Length + cipher.Length];
-                aes.IV.CopyTo(result, 0);
-                cipher.CopyTo(result, aes.IV.Length);
-                return Convert.ToBase64String(result);
+                aes.Encrypt(nonce, plain, new Span<byte>(result, NonceLength + TagLength, plain.Length),
+                    new Span<byte>(result, NonceLength, TagLength));
             }
+            return Convert.ToBase64String(result);
         }
 
         /// <summary>
-        /// Returns null for a value that is not the output of Encrypt with the same key.
+        /// Returns null for a value that is not the output of Encrypt with the same key: a changed,
+        /// cut or foreign value fails the tag check.
         /// </summary>
         public static string Decrypt(string value, string key)
         {
             try
             {
                 byte[] data = Convert.FromBase64String(value);
-                using (var aes = Aes.Create())
+                if (data.Length < NonceLength + TagLength)
                 {
-                    aes.Key = DeriveKey(key);
-                    int ivLength = aes.BlockSize / 8;
-                    if (data.Length <= ivLength)
-                    {
-                        return null;
-                    }
-                    byte[] plain = aes.DecryptCbc(new ReadOnlySpan<byte>(data, ivLength, data.Length - ivLength),
-                        new ReadOnlySpan<byte>(data, 0, ivLength));
-                    return Encoding.UTF8.GetString(plain);
+                    return null;
                 }
+                var plain = new byte[data.Length - NonceLength - TagLength];
+                using (var aes = new AesGcm(DeriveKey(key), TagLength))
+                {
+                    aes.Decrypt(new ReadOnlySpan<byte>(data, 0, NonceLength),
+                        new ReadOnlySpan<byte>(data, NonceLength + TagLength, plain.Length),
+                        new ReadOnlySpan<byte>(data, NonceLength, TagLength), plain);
+                }
+                return Encoding.UTF8.GetString(plain);
             }
             catch (FormatException)
             {

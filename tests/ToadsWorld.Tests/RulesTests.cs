@@ -94,6 +94,10 @@ namespace ToadsWorld.Tests
             Assert.Equal("True", SecurityService.Decrypt(encrypted, "key"));
             Assert.Null(SecurityService.Decrypt(encrypted, "other key"));
             Assert.Null(SecurityService.Decrypt("False", "key"));
+            var saved = SecurityService.Encrypt("[{\"Level\":1,\"ScoreValue\":900}]", "key");
+            var changed = saved.ToCharArray();
+            changed[saved.Length / 2] = changed[saved.Length / 2] == 'A' ? 'B' : 'A';
+            Assert.Null(SecurityService.Decrypt(new string(changed), "key"));
         }
     }
 }
