@@ -1,5 +1,5 @@
 // The start: does the Android host's part for MainActivity and turns typed commands into frames,
-// touches, keys and pad buttons. Usage: toadsworld [--size WxH] [--no-touch] [--keyboard] [--gamepad] [--data DIR]
+// touches, keys and pad buttons. Usage: toadsworld [--size WxH] [--no-touch] [--keyboard] [--gamepad] [--signed-out] [--data DIR]
 using System;
 using System.Globalization;
 using System.IO;
@@ -8,7 +8,7 @@ using CocosSharp;
 using Obnelio.ToadsWorld.Droid;
 
 int width = 960, height = 640;
-bool touch = true, keyboard = false, gamepad = false;
+bool touch = true, keyboard = false, gamepad = false, signedIn = true;
 string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ToadsWorld");
 for (int i = 0; i < args.Length; i++)
 {
@@ -18,12 +18,13 @@ for (int i = 0; i < args.Length; i++)
         case "--no-touch": touch = false; break;
         case "--keyboard": keyboard = true; break;
         case "--gamepad": gamepad = true; break;
+        case "--signed-out": signedIn = false; break;
         case "--data": data = args[++i]; break;
         default: Console.Error.WriteLine($"unknown option {args[i]}"); return 2;
     }
 }
 
-var host = new AndroidHost(typeof(MainActivity), Path.Combine(AppContext.BaseDirectory, "Content"), data, width, height, touch, keyboard, gamepad)
+var host = new AndroidHost(typeof(MainActivity), Path.Combine(AppContext.BaseDirectory, "Content"), data, width, height, touch, keyboard, gamepad, signedIn)
 {
     RealTime = true
 };

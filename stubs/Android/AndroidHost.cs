@@ -22,10 +22,14 @@ namespace Android.App
         public CCGameView GameView { get; }
         public List<AlertDialog> Dialogs { get; } = new List<AlertDialog>();
 
+        /// <summary>Whether the device's player is signed in to Play Games.</summary>
+        public bool PlayGamesSignedIn { get; internal set; }
+
         /// <summary>Creates the activity, calls OnCreate, and lays out the view it set, which raises ViewCreated.</summary>
         public AndroidHost(Type activityType, string contentFolder, string dataFolder, int width, int height,
-            bool touchScreen = true, bool keyboard = false, bool gamepad = false)
+            bool touchScreen = true, bool keyboard = false, bool gamepad = false, bool signedIn = true)
         {
+            PlayGamesSignedIn = signedIn;
             CCScheduler.Reset();
             CCActionManager.Reset();
             CCEventDispatcher.Reset();
@@ -140,8 +144,6 @@ namespace Android.App
         }
 
         public void Stop() => Activity.Stop();
-
-        public void ActivityResult(int requestCode, Result resultCode) => Activity.ActivityResult(requestCode, resultCode);
 
         /// <summary>What the screen shows: visible sprites by frame name, labels by text, and menu items
         /// with where to tap them, in drawing order; then any open dialog.</summary>

@@ -1,5 +1,6 @@
 // Stand-ins for the online services: Google Play Games (sign-in service: a client that connects at
-// once and keeps what is submitted to it), Plugin.InAppBilling (billing: connects, owns nothing,
+// once while the device's player is signed in, else fails with a resolution that shows the sign-in as
+// a host dialog, and keeps what is submitted to it), Plugin.InAppBilling (billing: connects, owns nothing,
 // refuses every purchase) and Microsoft.AppCenter (analytics: keeps events in memory).
 using System;
 using System.Collections.Generic;
@@ -10,9 +11,27 @@ namespace Android.Gms.Common
 {
     public class ConnectionResult
     {
-        public bool HasResolution => false;
+        private readonly Apis.GoogleApiClient _client;
 
-        public void StartResolutionForResult(Android.App.Activity activity, int requestCode) { }
+        internal ConnectionResult(Apis.GoogleApiClient client) { _client = client; }
+
+        public bool HasResolution => true;
+
+        /// <summary>Shows the sign-in; its answer reaches the activity's OnActivityResult with the request code.</summary>
+        public void StartResolutionForResult(Android.App.Activity activity, int requestCode)
+        {
+            new Android.App.AlertDialog.Builder(activity)
+                .SetTitle("Google Play Games")
+                .SetMessage("Sign in to Google Play Games")
+                .SetPositiveButton("Sign in", (sender, args) =>
+                {
+                    activity.Host.PlayGamesSignedIn = true;
+                    _client.SignedIn();
+                    activity.ActivityResult(requestCode, Android.App.Result.Ok);
+                })
+                .SetNegativeButton("Cancel", (sender, args) => activity.ActivityResult(requestCode, Android.App.Result.Canceled))
+                .Show();
+        }
     }
 }
 
@@ -28,6 +47,7 @@ namespace Android.Gms.Common.Apis
     {
         private readonly Android.App.Activity _activity;
         private readonly IConnectionCallbacks _callbacks;
+        private readonly IOnConnectionFailedListener _failedListener;
 
         public interface IConnectionCallbacks
         {
@@ -40,20 +60,31 @@ namespace Android.Gms.Common.Apis
             void OnConnectionFailed(ConnectionResult result);
         }
 
-        private GoogleApiClient(Android.App.Activity activity, IConnectionCallbacks callbacks)
+        private GoogleApiClient(Android.App.Activity activity, IConnectionCallbacks callbacks, IOnConnectionFailedListener failedListener)
         {
             _activity = activity;
             _callbacks = callbacks;
+            _failedListener = failedListener;
         }
 
         public bool IsConnected { get; private set; }
 
-        /// <summary>Connects at once; the callback comes on the UI thread, at the host's next frame.</summary>
+        /// <summary>Connects at once while the player is signed in, else fails with a resolution; the
+        /// callback comes on the UI thread, at the host's next frame.</summary>
         public void Connect()
         {
-            IsConnected = true;
-            _activity.Host.Enqueue(() => _callbacks.OnConnected(null));
+            if (_activity.Host.PlayGamesSignedIn)
+            {
+                IsConnected = true;
+                _activity.Host.Enqueue(() => _callbacks.OnConnected(null));
+            }
+            else
+            {
+                _activity.Host.Enqueue(() => _failedListener.OnConnectionFailed(new ConnectionResult(this)));
+            }
         }
+
+        internal void SignedIn() => IsConnected = true;
 
         public void Disconnect() => IsConnected = false;
 
@@ -61,16 +92,18 @@ namespace Android.Gms.Common.Apis
         {
             private readonly Android.App.Activity _activity;
             private readonly IConnectionCallbacks _callbacks;
+            private readonly IOnConnectionFailedListener _failedListener;
 
             public Builder(Android.Content.Context context, IConnectionCallbacks callbacks, IOnConnectionFailedListener listener)
             {
                 _activity = (Android.App.Activity)context;
                 _callbacks = callbacks;
+                _failedListener = listener;
             }
 
             public Builder AddApi(Api api) => this;
             public Builder AddScope(Scope scope) => this;
-            public GoogleApiClient Build() => new GoogleApiClient(_activity, _callbacks);
+            public GoogleApiClient Build() => new GoogleApiClient(_activity, _callbacks, _failedListener);
         }
     }
 }

@@ -30,12 +30,12 @@ namespace ToadsWorld.Tests
         public string DataFolder { get; }
 
         public Game(string dataFolder = null, int width = 960, int height = 640, bool touch = true, bool keyboard = false,
-            bool gamepad = false, bool ownLevelPackage = false)
+            bool gamepad = false, bool ownLevelPackage = false, bool signedIn = true)
         {
             ResetSingletons();
             DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("toadsworld-test").FullName;
             Host = new AndroidHost(typeof(MainActivity), Path.Combine(AppContext.BaseDirectory, "Content"), DataFolder,
-                width, height, touch, keyboard, gamepad);
+                width, height, touch, keyboard, gamepad, signedIn);
             if (ownLevelPackage)
             {
                 Plugin.InAppBilling.CrossInAppBilling.Current.RegisterOwnedProduct("ch.obnelio.toadsworld.level_package_1");
@@ -53,9 +53,10 @@ namespace ToadsWorld.Tests
 
         /// <summary>Starts and waits for the main menu.</summary>
         public static Game AtMainMenu(string dataFolder = null, bool touch = true, bool keyboard = false, bool gamepad = false,
-            bool ownLevelPackage = false)
+            bool ownLevelPackage = false, bool signedIn = true)
         {
-            var game = new Game(dataFolder, touch: touch, keyboard: keyboard, gamepad: gamepad, ownLevelPackage: ownLevelPackage);
+            var game = new Game(dataFolder, touch: touch, keyboard: keyboard, gamepad: gamepad, ownLevelPackage: ownLevelPackage,
+                signedIn: signedIn);
             game.Run(1.5f);
             Assert.Equal("MenuScene", game.SceneName);
             return game;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Android.App;
 using Android.Gms.Games;
 using CocosSharp;
 using Obnelio.ToadsWorld;
@@ -141,6 +140,13 @@ namespace ToadsWorld.Tests
             Assert.Empty(next.Host.Dialogs);
         }
 
+        private static void SignInAsked(Game game)
+        {
+            game.TapButton("sprite_text_button_options.png");
+            game.TapButton("sprite_button_switch_off.png");
+            Assert.True(game.Shows("dialog \"Google Play Games\": Sign in to Google Play Games [Sign in] [Cancel]"));
+        }
+
         [Fact]
         public void ASignInResultOfOkUploadsTheOfflineDataAndNamesWhatWasSent()
         {
@@ -148,12 +154,12 @@ namespace ToadsWorld.Tests
                 (1, false, false, "Uploaded 1 overall high score from"),
                 (0, true, true, "Uploaded 1 level high score and 1 achievement from") })
             {
-                var game = Game.AtMainMenu();
+                var game = Game.AtMainMenu(signedIn: false);
                 for (int i = 0; i < scores; i++) ScoreManager.Current.SaveScore(NewScore(500));
                 if (levels) ScoreManager.Current.SaveLevelScore(NewScore(500));
                 if (achievements) ScoreManager.Current.SaveAchievements("kAchievementKey21");
-                SceneManager.Current.GameService.Connect();
-                game.Host.ActivityResult(1000, Result.Ok);
+                SignInAsked(game);
+                Assert.True(game.Host.PressDialogButton("Sign in"));
                 game.Run(0.1f);
                 Assert.StartsWith(message, game.Host.Dialogs.Single().Message);
             }
@@ -162,8 +168,9 @@ namespace ToadsWorld.Tests
         [Fact]
         public void AFailedSignInShowsTheError()
         {
-            var game = Game.AtMainMenu();
-            game.Host.ActivityResult(1000, Result.Canceled);
+            var game = Game.AtMainMenu(signedIn: false);
+            SignInAsked(game);
+            Assert.True(game.Host.PressDialogButton("Cancel"));
             game.Run(0.1f);
             Assert.Equal("There was an error while signing into Google Play Games (Canceled)", game.Host.Dialogs.Single().Message);
         }
