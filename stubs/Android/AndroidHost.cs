@@ -145,8 +145,8 @@ namespace Android.App
 
         public void Stop() => Activity.Stop();
 
-        /// <summary>What the screen shows: visible sprites by frame name, labels by text, and menu items
-        /// with where to tap them, in drawing order; then any open dialog.</summary>
+        /// <summary>What the screen shows: visible sprites (also those partly on the screen) by frame name,
+        /// labels by text, and menu items with where to tap them, in drawing order; then any open dialog.</summary>
         public List<string> Screen()
         {
             var lines = new List<string>();
@@ -170,7 +170,8 @@ namespace Android.App
                     case CCLabel label when shown && label.Text.Length > 0:
                         lines.Add($"label \"{label.Text.Replace("\n", " ")}\" at {center}");
                         break;
-                    case CCSprite sprite when shown:
+                    case CCSprite sprite when box.MaxX > clip.Value.MinX && box.MinX < clip.Value.MaxX &&
+                                              box.MaxY > clip.Value.MinY && box.MinY < clip.Value.MaxY:
                         lines.Add($"sprite {sprite.SpriteFrame.Name} at {center}");
                         break;
                     case CCGeometryNode geometry:

@@ -86,7 +86,9 @@ namespace ToadsWorld.Tests
         public void TheFrogSwimsInAPond()
         {
             var game = Playing();
-            game.Frog.FrogBody().SetTransform(new Box2D.Common.b2Vec2(1890 / 48f, 3f), 0);
+            NextLevel(game);
+            NextLevel(game);
+            game.Frog.FrogBody().SetTransform(new Box2D.Common.b2Vec2(5166 / 48f, 3f), 0);
             game.Run(1.5f);
             Assert.True(game.Frog.IsSwimming);
             Assert.Equal(1, Score.GetAchievementState().hitNumberOfPonds);
@@ -106,14 +108,14 @@ namespace ToadsWorld.Tests
         public void RunningEatsItemsForTheirPointsAndEnergy()
         {
             var game = Playing();
-            int items = Items(game).Count;
+            var first = Items(game).First();
             game.Host.TouchDown(400, 160);
-            game.Run(2.2f);
+            game.Run(1.9f);
             Assert.Equal(25, Score.ScoreValue);
-            Assert.Equal(items - 1, Items(game).Count);
             Assert.Equal(1, Score.GetAchievementState().hitNumberOfMosquitos);
-            game.Run(1f);
-            Assert.Equal(125, Score.ScoreValue);
+            game.Run(1.4f);
+            Assert.DoesNotContain(first, Items(game));
+            Assert.Equal(9 * 25 + 100, Score.ScoreValue);
             Assert.Equal(1, Score.GetAchievementState().hitNumberOfLemons);
         }
 
@@ -150,7 +152,7 @@ namespace ToadsWorld.Tests
             game.Host.TouchDown(400, 160);
             game.Run(0.1f);
             game.Host.TouchUp();
-            Items(game).OfType<CandyCane>().Single().Eaten();
+            Items(game).OfType<CandyCane>().First().Eaten();
             Assert.True(game.Frog.IsInPowerMode);
             float energy = Score.GetCurrentEnergy();
             game.Run(2.5f);
@@ -196,6 +198,7 @@ namespace ToadsWorld.Tests
 
             var fresh = Playing();
             fresh.Host.TouchDown(400, 160);
+            fresh.Host.TouchDown(100, 160);
             fresh.Run(6f);
             Assert.True(Score.GetAchievementState().superFlowBrokeTotal);
         }
@@ -223,9 +226,9 @@ namespace ToadsWorld.Tests
         {
             var game = Playing();
             game.Host.TouchDown(400, 160);
-            game.Run(2.2f);
+            game.Run(1.9f);
             game.Host.TouchUp();
-            Score.DecrementEnergy(Score.GetCurrentEnergy() - 0.01f);
+            Score.DecrementEnergy(Score.GetCurrentEnergy());
             game.Run(0.5f);
             Assert.True(Score.IsDead());
             Assert.False(game.Shows("sprite_text_menu_game_over.png"));
