@@ -109,7 +109,7 @@ namespace Obnelio.ToadsWorld
 
                 CCUserDefault userDefault = CCUserDefault.SharedUserDefault;
                 var levelScores = GetLevelScores();
-                IsNewLevelHighScore = levelScores.SetScore(score.Level, score.ScoreValue);
+                IsNewLevelHighScore = levelScores.SetScore(score.Level, (int)score.GetScoreOfPreviousLevel());
                 levelScores.SetUploaded(score.Level, uploaded);
                 string itemJson = SerializeAndEncrypt(levelScores);
                 userDefault.SetStringForKey(kLevelScoresKey, itemJson);

@@ -18,8 +18,8 @@ namespace Obnelio.ToadsWorld.Achievements
 		public override String CheckForLevelAchievementKey(int levelNumber)
 		{
 			// Requires that super flow was never reset during the whole run up to the end of level
-			// 4.
-			if (levelNumber == 4 && !_achievementState.superFlowBrokeTotal)
+			// 3.
+			if (levelNumber == 3 && !_achievementState.superFlowBrokeTotal)
 			{
 				return _achievementKey;
 			}

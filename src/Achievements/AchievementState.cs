@@ -185,7 +185,7 @@ namespace Obnelio.ToadsWorld.Achievements
         }
         /// <summary>
         /// Marks the run as broken even when the streak had not reached super flow, which blocks
-        /// the level 4 achievement.
+        /// the level 3 achievement.
         /// </summary>
         public void ResetSuperFlowMode()
         {

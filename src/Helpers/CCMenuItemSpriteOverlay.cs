@@ -26,11 +26,15 @@ namespace Obnelio.ToadsWorld.Helpers
 
         public void SetOverlayImage(CCSprite image)
         {
+            // A new overlay replaces the one before, which may be the same sprite.
+            if (OverlayImage != null)
+            {
+                RemoveChild(OverlayImage);
+            }
             OverlayImage = image;
             // Centres the overlay on the normal sprite, raised half a pixel.
             OverlayImage.Position = new CCPoint(_normalSprite.Position.X + _normalSprite.ContentSize.Width / 2,
                 _normalSprite.Position.Y + _normalSprite.ContentSize.Height / 2 + 0.5f);
-            // Each call adds another child; earlier overlays stay attached.
             AddChild(OverlayImage, 0);
         }
 

@@ -264,6 +264,8 @@ namespace ToadsWorld.Tests
             Assert.True(game.RunUntil(() => game.Shows("label \"New Level High Score\""), 1f));
             game.Run(5f);
             Assert.True(game.Shows($"label \"{Score.ScoreValue}\""));
+            NextLevel(game);
+            Assert.Equal(Score.ScoreValue - saved.Score, ScoreManager.Current.GetLevelScores().Single(s => s.Level == 2).Score);
         }
 
         [Fact]

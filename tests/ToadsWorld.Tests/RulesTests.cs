@@ -84,6 +84,9 @@ namespace ToadsWorld.Tests
             Assert.False(state.IsInSuperFlowMode());
             Assert.True(state.superFlowBrokeTotal);
             Assert.Equal(2, state.maxNumberOfInsectsInARowTotal);
+            // The goal for level 3 in super flow is judged at the end of level 3.
+            Assert.Equal("kAchievementKey27", new Achievement27(new AchievementState(), new AchievementText()).CheckForLevelAchievementKey(3));
+            Assert.Null(new Achievement27(state, new AchievementText()).CheckForLevelAchievementKey(3));
         }
 
         [Fact]

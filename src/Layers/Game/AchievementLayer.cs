@@ -14,6 +14,7 @@ namespace Obnelio.ToadsWorld.Layers.Game
         private float _achievementTextDisplayTimeAccumulator;
         private float _achievementTextDisplayTotalTime;
         private bool _textVisible;
+        private Task _checkTask;
 
         public AchievementLayer()
         {
@@ -40,16 +41,15 @@ namespace Obnelio.ToadsWorld.Layers.Game
         {
             var achievements = SceneManager.Current.GetScore().GetAchievements();
 
-            if (!_textVisible)
+            // The check runs on a background task; the next one starts only once it has finished.
+            if (!_textVisible && (_checkTask == null || _checkTask.IsCompleted))
             {
-                // The check runs on a background task, so it can still be running when the next
-                // half-second tick starts another one.
-                var task = new Task(() =>
+                _checkTask = new Task(() =>
                 {
                     achievements.CheckAchievements();
                     DisplayAchievementIfAvailable(achievements);
                 });
-                task.Start();
+                _checkTask.Start();
             }
 
             // The fade has run out, so the label is hidden and its opacity restored to full for

@@ -40,7 +40,7 @@ namespace Obnelio.ToadsWorld.Objects.Frog
             _startPoint = new CCPoint(x, y);
             // Offset from the frog, grown each tick so the spark drifts away from it.
             _vector = new CCPoint(x - _frog.Position.X, y - _frog.Position.Y);
-            _particleSprite.Position = _startPoint;
+            Position = _startPoint;
             _particleSprite.Opacity = 255;
             _currentTime = 0;
             _particleSprite.Scale = 0;
@@ -71,8 +71,8 @@ namespace Obnelio.ToadsWorld.Objects.Frog
             // Growth by the frame time makes the offset widen faster sideways than upward.
             _vector.X *= 1.0f + dt * 4.0f;
             _vector.Y *= 1.0f + dt * 2.0f;
-            float newX = _vector.X + _frog.FrogSprite().Position.X;
-            float newY = _vector.Y + _frog.FrogSprite().Position.Y;
+            float newX = _vector.X + _frog.Position.X;
+            float newY = _vector.Y + _frog.Position.Y;
             Position = new CCPoint(newX, newY);
             _particleSprite.Rotation = _particleSprite.RotationX + _rotationAngle * 0.05f;
             // Scale goes from 0.5 to 2.5 while opacity falls from 255 to 0 over the lifetime.
@@ -123,11 +123,9 @@ namespace Obnelio.ToadsWorld.Objects.Frog
                         CCPoint frogPosition = _frog.Position;
                         // Random offset in roughly plus or minus half the frog sprite height
                         // around the frog.
-                        float x = (float)SceneManager.Random.Next() % _diameter - _diameter * 0.5f + frogPosition.X;
-                        float y = (float)SceneManager.Random.Next() % _diameter - _diameter * 0.5f + frogPosition.Y;
-                        // The modulo is Count minus 1, so with 10 particles the indices run 0 to
-                        // 8.
-                        int currentArrayPosition = _currentArrayPosition++ % (_particleArray.Count - 1);
+                        float x = SceneManager.Random.Next() % (int)_diameter - _diameter * 0.5f + frogPosition.X;
+                        float y = SceneManager.Random.Next() % (int)_diameter - _diameter * 0.5f + frogPosition.Y;
+                        int currentArrayPosition = _currentArrayPosition++ % _particleArray.Count;
                         _particleArray[currentArrayPosition].ShowParticle(x, y);
                     }
                 }
@@ -171,9 +169,9 @@ namespace Obnelio.ToadsWorld.Objects.Frog
             if (_frog.IsSuperFlowModeEnabled())
             {
                 CCPoint frogPosition = _frog.Position;
-                float x = (float)SceneManager.Random.Next() % _diameter - _diameter * 0.5f + frogPosition.X;
-                float y = (float)SceneManager.Random.Next() % _diameter - _diameter * 0.5f + frogPosition.Y;
-                int currentArrayPosition = _currentArrayPosition++ % (_particleArray.Count - 1);
+                float x = SceneManager.Random.Next() % (int)_diameter - _diameter * 0.5f + frogPosition.X;
+                float y = SceneManager.Random.Next() % (int)_diameter - _diameter * 0.5f + frogPosition.Y;
+                int currentArrayPosition = _currentArrayPosition++ % _particleArray.Count;
                 _particleArray[currentArrayPosition].ShowParticle(x, y);
             }
         }

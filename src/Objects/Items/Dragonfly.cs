@@ -48,6 +48,8 @@ namespace Obnelio.ToadsWorld.Objects.Items
 		public override void Tick(float dt)
 		{
 			base.Tick(dt);
+			// Eaten destroyed the body; only the fade in Item.Tick runs from then on.
+			if (_eaten) return;
 
 			if (Body.IsAwake())
 			{

@@ -16,7 +16,7 @@ namespace Obnelio.ToadsWorld.Objects.Items
         public const int ITEM_TAG = 2;
 
         private bool _itemMissed;
-        private bool _eaten;
+        protected bool _eaten;
 
         protected b2Vec2 CurrentPosition;
 
