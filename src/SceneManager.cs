@@ -62,7 +62,7 @@ namespace Obnelio.ToadsWorld
         private int _currentLevel;
         private int _levelWidthInPixels;
         private int _levelWidthInPixelsOneTileSmaller;
-        private int _levelHeigtInPixels;
+        private int _levelHeightInPixels;
         private int _startLevel;
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace Obnelio.ToadsWorld
             // Example with 32-pixel tiles and 100 tiles: 3200 wide, or 3168 one tile smaller.
             _levelWidthInPixelsOneTileSmaller = (levelSizeInTiles * tileSizeInPixels) - tileSizeInPixels;
             // The height is fixed at two tiles, whatever the map's real height.
-            _levelHeigtInPixels = 2 * tileSizeInPixels;
+            _levelHeightInPixels = 2 * tileSizeInPixels;
 
             Dictionary<string, string> properties = tileMap.ObjectGroupNamed("Background").Properties;
 
@@ -439,7 +439,7 @@ namespace Obnelio.ToadsWorld
 
         public int GetLevelHeightInPixels()
         {
-            return _levelHeigtInPixels;
+            return _levelHeightInPixels;
         }
 
         /// <summary>

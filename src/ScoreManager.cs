@@ -158,7 +158,7 @@ namespace Obnelio.ToadsWorld
                 if (unlockedAchievements != null)
                 {
                     score.GetAchievements().SetUnlockedAchievements(unlockedAchievements.Select(x => x.AchievementKey).ToList());
-                    score.GetAchievements().EvaluateActiveAchievemenetGroup();
+                    score.GetAchievements().EvaluateActiveAchievementGroup();
                 }
             }
             else
@@ -213,13 +213,13 @@ namespace Obnelio.ToadsWorld
             //upload achievements that have not been uploaded yet
             List<UnlockedAchievement> unlockedAchievements = GetUnlockedAchievements();
             var unlockedAchievementsToUpload = unlockedAchievements.Where(x => !x.IsUploaded);
-            int achievementsUnlockes = 0;
+            int achievementsUploaded = 0;
             foreach (var achievement in unlockedAchievementsToUpload)
             {
                 achievement.IsUploaded = SceneManager.Current.GameService.UnlockAchievement(achievement.AchievementKey);
                 if (achievement.IsUploaded)
                 {
-                    achievementsUnlockes++;
+                    achievementsUploaded++;
                 }
             }
 
@@ -238,9 +238,9 @@ namespace Obnelio.ToadsWorld
             {
                 newValues.Add(string.Format("{0} level high score", levelScoresUploaded));
             }
-            if (achievementsUnlockes > 0)
+            if (achievementsUploaded > 0)
             {
-                newValues.Add(string.Format("{0} achievement", achievementsUnlockes));
+                newValues.Add(string.Format("{0} achievement", achievementsUploaded));
             }
 
             string uploadMessage = string.Empty;

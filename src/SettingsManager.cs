@@ -12,7 +12,7 @@ namespace Obnelio.ToadsWorld
         private const string kFxVolumeKey = "FxVolume";
         private const string kUserControlSwitchKey = "UserControlSwitch";
         private const string kPlayerNameKey = "PlayerName";
-        private const string kSyncScoresOnline = "SyncScoresOnline";
+        private const string kSyncScoresOnlineKey = "SyncScoresOnline";
         private const string kIsLevelPackage1ActiveKey = "LevelPackage1Active";
 
         private const string kKeyboardKeyJumpKey = "KeyboardKeyJump";
@@ -153,7 +153,7 @@ namespace Obnelio.ToadsWorld
             userSettings.SetFloatForKey(kFxVolumeKey, _fxVolume);
             userSettings.SetBoolForKey(kUserControlSwitchKey, _userControlSwitched);
             userSettings.SetStringForKey(kPlayerNameKey, _playerName);
-            userSettings.SetBoolForKey(kSyncScoresOnline, _syncScoresOnline);
+            userSettings.SetBoolForKey(kSyncScoresOnlineKey, _syncScoresOnline);
             userSettings.SetStringForKey(kIsLevelPackage1ActiveKey, Encrypt(_isLevelPackage1Active.ToString()));
 
             userSettings.SetStringForKey(kKeyboardKeyJumpKey, _keyboardKeyJumpString);
@@ -172,7 +172,7 @@ namespace Obnelio.ToadsWorld
             FxVolume = CCUserDefault.SharedUserDefault.GetFloatForKey(kFxVolumeKey,0.8f);
             UserControlSwitched = CCUserDefault.SharedUserDefault.GetBoolForKey(kUserControlSwitchKey,false);
             PlayerName = CCUserDefault.SharedUserDefault.GetStringForKey(kPlayerNameKey, kDefaultPlayerName);
-            SyncScoresOnline = CCUserDefault.SharedUserDefault.GetBoolForKey(kSyncScoresOnline, false);
+            SyncScoresOnline = CCUserDefault.SharedUserDefault.GetBoolForKey(kSyncScoresOnlineKey, false);
             bool isLevelPackage1Active;
             bool.TryParse(Decrypt(CCUserDefault.SharedUserDefault.GetStringForKey(kIsLevelPackage1ActiveKey, false.ToString())), out isLevelPackage1Active);
             IsLevelPackage1Active = isLevelPackage1Active;

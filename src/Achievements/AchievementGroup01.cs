@@ -8,8 +8,8 @@ namespace Obnelio.ToadsWorld.Achievements
         /// <summary>
         /// All three achievements share the same state and text objects as every other group.
         /// </summary>
-        public AchievementGroup01(List<String> unlockedAchievments, AchievementState achievementState, AchievementText achievementText)
-            : base(unlockedAchievments, achievementState, achievementText)
+        public AchievementGroup01(List<String> unlockedAchievements, AchievementState achievementState, AchievementText achievementText)
+            : base(unlockedAchievements, achievementState, achievementText)
         {
             _achievements = new List<AchievementBase>();
             

@@ -5,8 +5,8 @@ namespace Obnelio.ToadsWorld.Achievements
 {
 	public class AchievementGroup02 : AchievementGroupBase
 	{
-		public AchievementGroup02(List<String> unlockedAchievments, AchievementState achievementState, AchievementText achievementText)
-			: base(unlockedAchievments, achievementState, achievementText)
+		public AchievementGroup02(List<String> unlockedAchievements, AchievementState achievementState, AchievementText achievementText)
+			: base(unlockedAchievements, achievementState, achievementText)
 		{
 			_achievements = new List<AchievementBase>();
 			

@@ -5,8 +5,8 @@ namespace Obnelio.ToadsWorld.Achievements
 {
 	public class AchievementGroup07 : AchievementGroupBase
 	{
-		public AchievementGroup07(List<String> unlockedAchievments, AchievementState achievementState, AchievementText achievementText)
-			: base(unlockedAchievments, achievementState, achievementText)
+		public AchievementGroup07(List<String> unlockedAchievements, AchievementState achievementState, AchievementText achievementText)
+			: base(unlockedAchievements, achievementState, achievementText)
 		{
 			_achievements = new List<AchievementBase>();
 			

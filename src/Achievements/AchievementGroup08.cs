@@ -5,8 +5,8 @@ namespace Obnelio.ToadsWorld.Achievements
 {
 	public class AchievementGroup08 : AchievementGroupBase
 	{
-		public AchievementGroup08(List<String> unlockedAchievments, AchievementState achievementState, AchievementText achievementText)
-			: base(unlockedAchievments, achievementState, achievementText)
+		public AchievementGroup08(List<String> unlockedAchievements, AchievementState achievementState, AchievementText achievementText)
+			: base(unlockedAchievements, achievementState, achievementText)
 		{
 			_achievements = new List<AchievementBase>();
 			

@@ -5,8 +5,8 @@ namespace Obnelio.ToadsWorld.Achievements
 {
     public class AchievementGroup10 : AchievementGroupBase
     {
-        public AchievementGroup10(List<String> unlockedAchievments, AchievementState achievementState, AchievementText achievementText)
-            : base(unlockedAchievments, achievementState, achievementText)
+        public AchievementGroup10(List<String> unlockedAchievements, AchievementState achievementState, AchievementText achievementText)
+            : base(unlockedAchievements, achievementState, achievementText)
         {
             _achievements = new List<AchievementBase>();
             

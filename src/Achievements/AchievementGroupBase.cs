@@ -16,11 +16,11 @@ namespace Obnelio.ToadsWorld.Achievements
 
         private List<String> _groupAchievementKeys;
 
-        public AchievementGroupBase(List<String> unlockedAchievments, AchievementState achievementState, AchievementText achievementText)
+        public AchievementGroupBase(List<String> unlockedAchievements, AchievementState achievementState, AchievementText achievementText)
         {
             _achievementState = achievementState;
             // No copy is made, so keys added or reloaded elsewhere are seen here at once.
-            _unlockedAchievements = unlockedAchievments;
+            _unlockedAchievements = unlockedAchievements;
         }
         /// <summary>
         /// Snapshot of the member keys; subclasses call it after filling _achievements, and the

@@ -123,7 +123,7 @@ namespace Obnelio.ToadsWorld.Achievements
         /// <summary>
         /// Can skip several stages at once, for example after loading saved achievements.
         /// </summary>
-        public void EvaluateActiveAchievemenetGroup()
+        public void EvaluateActiveAchievementGroup()
         {
             if (!_allAchievementsUnlocked)
             {
@@ -146,7 +146,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public void AddUnlockedAchievement(String key)
         {
             _unlockedAchievements.Add(key);
-            EvaluateActiveAchievemenetGroup();
+            EvaluateActiveAchievementGroup();
         }
         public String GetAchievementTextForKey(String key)
         {

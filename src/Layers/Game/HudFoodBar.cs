@@ -29,7 +29,7 @@ namespace Obnelio.ToadsWorld.Layers.Game
             AddChild(energyBarBg);
         }
 
-        public void SetPercentage(float percentage, bool isFreezed)
+        public void SetPercentage(float percentage, bool isFrozen)
         {
             // Expects a percentage from 0 to 100; values outside that range scale the bar past or
             // below its frame.
@@ -37,7 +37,7 @@ namespace Obnelio.ToadsWorld.Layers.Game
 
             percentage /= 100f;
 
-            if (!isFreezed)
+            if (!isFrozen)
             {
                 SetColor(percentage);
             }

@@ -187,9 +187,9 @@ namespace Obnelio.ToadsWorld.Layers.Game
             _time.SetTime(time, powerMode);
         }
 
-        public void SetEnergy(float energy, bool isFreezed)
+        public void SetEnergy(float energy, bool isFrozen)
         {
-            _foodBar.SetPercentage(energy * 100f, isFreezed);
+            _foodBar.SetPercentage(energy * 100f, isFrozen);
         }
 
         public void PauseGame(object sender)

@@ -81,26 +81,26 @@ namespace Obnelio.ToadsWorld.Layers.Game
 
         public void SetTime(float timeBonus, bool powerMode)
         {
-            var hilightTime = false;
+            var highlightTime = false;
 
             // While the bonus countdown runs, it owns the label and game time updates are ignored.
             if (_timeBonusTime <= 0f)
             {
                 var displayTimeBmLabel = SetTimeDirect(timeBonus);
                 _timeBmLabel.Visible = displayTimeBmLabel;
-                hilightTime = displayTimeBmLabel;
+                highlightTime = displayTimeBmLabel;
             }
             else
             {
-                hilightTime = true;
+                highlightTime = true;
             }
 
             if (powerMode)
             {
-                hilightTime = true;
+                highlightTime = true;
             }
 
-            _clockSprite.Visible = hilightTime;
+            _clockSprite.Visible = highlightTime;
         }
 
         public bool SetTimeDirect(float timeBonus)

@@ -61,7 +61,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
             // The active group must be evaluated before the title is picked and the keys are read.
             // Once every stage is done, the last stage's title stays.
             Obnelio.ToadsWorld.Achievements.Achievements achievements = SceneManager.Current.GetScore().GetAchievements();
-            achievements.EvaluateActiveAchievemenetGroup();
+            achievements.EvaluateActiveAchievementGroup();
 
             switch ( achievements.ActiveAchievementGroup )
             {

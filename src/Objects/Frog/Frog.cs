@@ -33,7 +33,7 @@ namespace Obnelio.ToadsWorld.Objects.Frog
         private float _eatDurationCounter;
         private float _powerModeCounter;
 
-        private b2Vec2 _previosVelocity;
+        private b2Vec2 _previousVelocity;
         private CCSprite _frogSprite;
         private CCSprite _frogSpriteEat;
         private CCSprite _frogSpriteBlink;
@@ -58,7 +58,7 @@ namespace Obnelio.ToadsWorld.Objects.Frog
             _blinkDurationCounter = 1000f;
             _eatDurationCounter = 1000f;
             _powerModeCounter = 0f;
-            _previosVelocity = new b2Vec2(0, 0);
+            _previousVelocity = new b2Vec2(0, 0);
 
             _frogSprite = new CCSprite("sprite_frog_1.png");
             _frogSpriteEat = new CCSprite("sprite_frog_7.png");
@@ -165,11 +165,11 @@ namespace Obnelio.ToadsWorld.Objects.Frog
 
             List<CCSpriteFrame> gameOverFrames = new List<CCSpriteFrame>();
             gameOverFrames.Add(CCSpriteFrameCache.SharedSpriteFrameCache["sprite_frog_19.png"]);
-            CCAnimation gameOverAnimate = new CCAnimation(gameOverFrames, 0.5f)
+            CCAnimation gameOverAnimation = new CCAnimation(gameOverFrames, 0.5f)
             {
                 RestoreOriginalFrame = false
             };
-            gameOverAction = new CCAnimate(gameOverAnimate);
+            gameOverAction = new CCAnimate(gameOverAnimation);
 
             // World stuff
             _frogGravity = -200;
@@ -264,12 +264,12 @@ namespace Obnelio.ToadsWorld.Objects.Frog
         public void TickFallingAnimation(float dt)
         {
             b2Vec2 velocity = _frogBody.LinearVelocity;
-            if (_previosVelocity.y <= 0 && velocity.y > 0)
+            if (_previousVelocity.y <= 0 && velocity.y > 0)
             {
                 IsFalling = false;
 
             }
-            if (_previosVelocity.y >= 0 && velocity.y < 0)
+            if (_previousVelocity.y >= 0 && velocity.y < 0)
             {
                 IsFalling = true;
 
@@ -282,12 +282,12 @@ namespace Obnelio.ToadsWorld.Objects.Frog
                     _frogSpriteEat.RunAction(landingFoodAction);
                     _frogSpriteBlink.RunAction(landingBlinkAction);
 
-                    _previosVelocity = velocity;
+                    _previousVelocity = velocity;
                 }
             }
             else
             {
-                _previosVelocity = velocity;
+                _previousVelocity = velocity;
             }
         }
 

@@ -105,7 +105,7 @@ namespace Obnelio.ToadsWorld.Objects.Items
             // Everything below runs only after Eaten, while the fade plays out.
             if (!_eaten) return;
 
-            var isScoreBonusSpriteVisable = ScoreBonusSprite.Visible;
+            var isScoreBonusSpriteVisible = ScoreBonusSprite.Visible;
             CurrentFadeOutTime += dt;
             // The item is removed once the fade time reaches TotalFadeOutTime; with 0.5 seconds at
             // 60 fps that is about 30 frames, fewer when the base SpriteScaleEffect adds its extra
@@ -116,7 +116,7 @@ namespace Obnelio.ToadsWorld.Objects.Items
                 return;
             }
 
-            if (isScoreBonusSpriteVisable)
+            if (isScoreBonusSpriteVisible)
             {
                 ScoreBonusSpriteScaleEffect(dt);
             }
