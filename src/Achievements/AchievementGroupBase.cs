@@ -32,8 +32,8 @@ namespace Obnelio.ToadsWorld.Achievements
             int count = _achievements.Count;
             for (int index = 0; index < count; index++)
             {
-                AchievementBase ach2 = _achievements[index];
-                String key = ach2.GetAchievementKey();
+                AchievementBase achievement = _achievements[index];
+                String key = achievement.GetAchievementKey();
                 _groupAchievementKeys.Add(key);
             }
         }
@@ -47,7 +47,7 @@ namespace Obnelio.ToadsWorld.Achievements
             for (int index = 0; index < count; index++)
             {
                 String key = _groupAchievementKeys[index];
-                if (!(IsAchievementUnlocked(key)))
+                if (!IsAchievementUnlocked(key))
                 {
                     return false;
                 }
@@ -90,11 +90,11 @@ namespace Obnelio.ToadsWorld.Achievements
             int count = _achievements.Count;
             for (int index = 0; index < count; index++)
             {
-                AchievementBase ach = _achievements[index];
-                if (!(IsAchievementUnlocked(ach.GetAchievementKey())))
+                AchievementBase achievement = _achievements[index];
+                if (!IsAchievementUnlocked(achievement.GetAchievementKey()))
                 {
-                    String key = ach.CheckForAchievementKey(levelNumber);
-                    if (!(key == null))
+                    String key = achievement.CheckForAchievementKey(levelNumber);
+                    if (key != null)
                     {
                         return key;
                     }
@@ -110,11 +110,11 @@ namespace Obnelio.ToadsWorld.Achievements
             int count = _achievements.Count;
             for (int index = 0; index < count; index++)
             {
-                AchievementBase ach = _achievements[index];
-                if (!(IsAchievementUnlocked(ach.GetAchievementKey())))
+                AchievementBase achievement = _achievements[index];
+                if (!IsAchievementUnlocked(achievement.GetAchievementKey()))
                 {
-                    String key = ach.CheckForLevelAchievementKey(levelNumber);
-                    if (!(key == null))
+                    String key = achievement.CheckForLevelAchievementKey(levelNumber);
+                    if (key != null)
                     {
                         return key;
                     }

@@ -66,7 +66,7 @@ namespace Obnelio.ToadsWorld.Achievements
             if (!_allAchievementsUnlocked)
             {
                 String key = GetCurrentActiveAchievementGroup().CheckForAchievementKey(_levelNumber);
-                if (!(key == null))
+                if (key != null)
                 {
                     AddNewAchievementToQueueAndPersist(key);
                 }
@@ -81,7 +81,7 @@ namespace Obnelio.ToadsWorld.Achievements
             if (!_allAchievementsUnlocked)
             {
                 String key = GetCurrentActiveAchievementGroup().CheckForLevelAchievementKey(_levelNumber);
-                if (!(key == null))
+                if (key != null)
                 {
                     AddNewAchievementToQueueAndPersist(key);
                 }
@@ -168,8 +168,8 @@ namespace Obnelio.ToadsWorld.Achievements
             {
                 // Uses the 1-based number of the stage just finished, queued after its last
                 // achievement key.
-                String tutorialText = String.Format("Stage {0} complete", (achievementGroupIndex + 1));
-                _achievementQueue.Enqueue(tutorialText);
+                String stageCompleteText = String.Format("Stage {0} complete", (achievementGroupIndex + 1));
+                _achievementQueue.Enqueue(stageCompleteText);
             }
         }
     }

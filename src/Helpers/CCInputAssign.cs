@@ -56,7 +56,7 @@ namespace Obnelio.ToadsWorld.Helpers
 
         #region Protected functionality
 
-        private void BlinkInput(float obj)
+        private void BlinkInput(float dt)
         {
             _blinkState = !_blinkState;
 

@@ -203,7 +203,7 @@ namespace Obnelio.ToadsWorld.Scenes
 		/// could change the contact list while it is being read.
 		/// </summary>
 		public void TickItemCollision() {
-            List<b2Body> _bodiesHitByFrog = new List<b2Body>();
+            List<b2Body> bodiesHitByFrog = new List<b2Body>();
 			foreach (Contact contact in _contactListener._contacts) {
 				b2Body bodyA = contact.FixtureA.Body;
 				b2Body bodyB = contact.FixtureB.Body;
@@ -214,14 +214,14 @@ namespace Obnelio.ToadsWorld.Scenes
 					// A contact can list the frog as either fixture, so both orders are checked
 					// and only the item body is kept.
 					if ( ( int ) nodeA.Tag == ( int ) TagType.TAG_PLAYER && ( int ) nodeB.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {
-						_bodiesHitByFrog.Add( bodyB );
+						bodiesHitByFrog.Add( bodyB );
 					} else if ( ( int ) nodeA.Tag == ( int ) TagType.TAG_OBJECT_ITEM && ( int ) nodeB.Tag == ( int ) TagType.TAG_PLAYER ) {
-						_bodiesHitByFrog.Add( bodyA );
+						bodiesHitByFrog.Add( bodyA );
 					}
 				}
 			}
 
-			foreach ( b2Body body in _bodiesHitByFrog ) {
+			foreach ( b2Body body in bodiesHitByFrog ) {
 				if ( ( object ) body.UserData != null ) {
 					Item item = ( Item ) body.UserData;
 					if ( ( int ) item.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {

@@ -18,9 +18,9 @@ namespace Obnelio.ToadsWorld.Layers.Game
             var objects = map.ObjectGroupNamed("Objects");
 
             var filenameSprites = objects.Properties["FilenameSprites"];
-            var children = map.ObjectGroupNamed("Background");
+            var background = map.ObjectGroupNamed("Background");
 
-            foreach (var item in children.Objects)
+            foreach (var item in background.Objects)
             {
                 int elementX = int.Parse(item["x"]);
                 // Same 512 offset as the other layers so the mountains line up with the level.

@@ -24,14 +24,14 @@ namespace Obnelio.ToadsWorld.Layers.Menu
         {
             _inputElements = new System.Collections.Generic.List<CCNode>();
 
-            var keyBoardEvent = new CCEventListenerKeyboard();
-            keyBoardEvent.OnKeyPressed = OnKeyPressed;
-            AddEventListener(keyBoardEvent, this);
+            var listenerKeyboard = new CCEventListenerKeyboard();
+            listenerKeyboard.OnKeyPressed = OnKeyPressed;
+            AddEventListener(listenerKeyboard, this);
 
-            var gamePadEvent = new CCEventListenerGamePad();
-            gamePadEvent.OnDPadStatus = OnGamepadDPadStatus;
-            gamePadEvent.OnButtonStatus = OnGamepadButtonStatus;
-            AddEventListener(gamePadEvent, this);
+            var listenerGamepad = new CCEventListenerGamePad();
+            listenerGamepad.OnDPadStatus = OnGamepadDPadStatus;
+            listenerGamepad.OnButtonStatus = OnGamepadButtonStatus;
+            AddEventListener(listenerGamepad, this);
         }
 
         protected void AddInputElement(CCNode node)

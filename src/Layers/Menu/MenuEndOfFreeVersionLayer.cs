@@ -12,7 +12,7 @@ public class MenuEndOfFreeVersionLayer : MenuBaseInputLayer
 {
     #region Private Properties
 
-    CCLabel _label1;
+    CCLabel _scoreLabel;
 
     #endregion
     #region Constructor
@@ -30,30 +30,30 @@ public class MenuEndOfFreeVersionLayer : MenuBaseInputLayer
         titleSprite.Scale = 0.8f;
         background3.AddChild(titleSprite);
 
-        var button1 = new CCMenuItemSpriteOverlay(new CCSprite("sprite_ui_button1_normal.png"), new CCSprite("sprite_ui_button1_pressed.png"), this.GoToStore);
-        button1.SetOverlayImage(new CCSprite("sprite_text_button_store.png"));
+        var storeButton = new CCMenuItemSpriteOverlay(new CCSprite("sprite_ui_button1_normal.png"), new CCSprite("sprite_ui_button1_pressed.png"), this.GoToStore);
+        storeButton.SetOverlayImage(new CCSprite("sprite_text_button_store.png"));
 
-        var button2 = new CCMenuItemSpriteOverlay(new CCSprite("sprite_ui_button1_normal.png"), new CCSprite("sprite_ui_button1_pressed.png"), this.MenuGame);
-        button2.SetOverlayImage(new CCSprite("sprite_text_button_menu.png"));
+        var menuButton = new CCMenuItemSpriteOverlay(new CCSprite("sprite_ui_button1_normal.png"), new CCSprite("sprite_ui_button1_pressed.png"), this.MenuGame);
+        menuButton.SetOverlayImage(new CCSprite("sprite_text_button_menu.png"));
 
-        var menu = new CCMenu(new CCMenuItem[] { button1, button2 });
+        var menu = new CCMenu(new CCMenuItem[] { storeButton, menuButton });
         menu.AlignItemsVertically(10);
         menu.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 - 60);
         background3.AddChild(menu);
 
         // The label is created empty. UpdateGameStatistics below fills in its text before it is
         // attached to the background.
-        _label1 = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
-        _label1.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 0);
-        _label1.AnchorPoint = new CCPoint(0.5f, 0.5f);
-        _label1.Scale = 0.5f * SceneManager.Current.FontScale;
+        _scoreLabel = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
+        _scoreLabel.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 0);
+        _scoreLabel.AnchorPoint = new CCPoint(0.5f, 0.5f);
+        _scoreLabel.Scale = 0.5f * SceneManager.Current.FontScale;
 
-        // This must run after _label1 exists, because it writes _label1.Text.
+        // This must run after _scoreLabel exists, because it writes _scoreLabel.Text.
         UpdateGameStatistics();
 
-        background3.AddChild(_label1);
+        background3.AddChild(_scoreLabel);
 
-        AddInputElements(button1, button2);
+        AddInputElements(storeButton, menuButton);
     }
     #endregion
     #region Public Methods
@@ -66,7 +66,7 @@ public class MenuEndOfFreeVersionLayer : MenuBaseInputLayer
     {
         var score = SceneManager.Current.GetScore();
         string scoreText = string.Format("Score {0}", score.ScoreValue);
-        _label1.Text = scoreText;
+        _scoreLabel.Text = scoreText;
 
         if (score.ScoreValue > 0)
         {

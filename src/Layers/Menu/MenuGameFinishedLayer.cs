@@ -11,8 +11,8 @@ public class MenuGameFinishedLayer : MenuBaseInputLayer
 {
     #region Private Properties
 
-    CCLabel _label1;
-    CCLabel _label2;
+    CCLabel _timeLabel;
+    CCLabel _scoreLabel;
 
     #endregion
     #region Constructor
@@ -29,34 +29,34 @@ public class MenuGameFinishedLayer : MenuBaseInputLayer
         titleSprite.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height - 55);
         background3.AddChild(titleSprite);
 
-        var button1 = new CCMenuItemSpriteOverlay(
+        var menuButton = new CCMenuItemSpriteOverlay(
             new CCSprite("sprite_ui_button1_normal.png"),
             new CCSprite("sprite_ui_button1_pressed.png"), this.MenuGame);
-        button1.SetOverlayImage(new CCSprite("sprite_text_button_menu.png"));
+        menuButton.SetOverlayImage(new CCSprite("sprite_text_button_menu.png"));
 
-        var menu = new CCMenu(button1);
+        var menu = new CCMenu(menuButton);
         menu.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 - 85);
         background3.AddChild(menu);
 
         // The two labels are stacked 30 units apart, with time above score, around the
         // background's centre.
-        _label1 = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
-        _label1.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 0);
-        _label1.AnchorPoint = new CCPoint(0.5f, 0.5f);
-        _label1.Scale = 0.5f * SceneManager.Current.FontScale;
+        _timeLabel = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
+        _timeLabel.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 0);
+        _timeLabel.AnchorPoint = new CCPoint(0.5f, 0.5f);
+        _timeLabel.Scale = 0.5f * SceneManager.Current.FontScale;
 
-        _label2 = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
-        _label2.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 - 30);
-        _label2.AnchorPoint = new CCPoint(0.5f, 0.5f);
-        _label2.Scale = 0.5f * SceneManager.Current.FontScale;
+        _scoreLabel = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
+        _scoreLabel.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 - 30);
+        _scoreLabel.AnchorPoint = new CCPoint(0.5f, 0.5f);
+        _scoreLabel.Scale = 0.5f * SceneManager.Current.FontScale;
 
         // Must follow the creation of both labels, because it sets their text.
         UpdateGameStatistics();
 
-        background3.AddChild(_label1);
-        background3.AddChild(_label2);
+        background3.AddChild(_timeLabel);
+        background3.AddChild(_scoreLabel);
 
-        AddInputElements(button1);
+        AddInputElements(menuButton);
     }
     #endregion
     #region Public Methods
@@ -70,8 +70,8 @@ public class MenuGameFinishedLayer : MenuBaseInputLayer
         var score = SceneManager.Current.GetScore();
         string timeText = string.Format("Time {0:0.0} seconds", score.GetAchievementState().timeTotal);
         string scoreText = string.Format("Score {0}", score.ScoreValue);
-        _label1.Text = timeText;
-        _label2.Text = scoreText;
+        _timeLabel.Text = timeText;
+        _scoreLabel.Text = scoreText;
 
         if (score.ScoreValue > 0)
         {

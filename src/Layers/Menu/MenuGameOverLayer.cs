@@ -11,8 +11,8 @@ public class MenuGameOverLayer : MenuBaseInputLayer
 {
     #region Private Properties
 
-    CCLabel _label1;
-    CCLabel _label2;
+    CCLabel _levelLabel;
+    CCLabel _scoreLabel;
 
     #endregion
     #region Constructor
@@ -29,39 +29,39 @@ public class MenuGameOverLayer : MenuBaseInputLayer
         titleSprite.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height - 30);
         background3.AddChild(titleSprite);
 
-        var button1 = new CCMenuItemSpriteOverlay(
+        var restartButton = new CCMenuItemSpriteOverlay(
             new CCSprite("sprite_ui_button1_normal.png"),
             new CCSprite("sprite_ui_button1_pressed.png"), this.StartGame);
-        button1.SetOverlayImage(new CCSprite("sprite_text_button_restart.png"));
+        restartButton.SetOverlayImage(new CCSprite("sprite_text_button_restart.png"));
 
-        var button2 = new CCMenuItemSpriteOverlay(new CCSprite("sprite_ui_button1_normal.png"), new CCSprite("sprite_ui_button1_pressed.png"), this.MenuGame);
-        button2.SetOverlayImage(new CCSprite("sprite_text_button_menu.png"));
+        var menuButton = new CCMenuItemSpriteOverlay(new CCSprite("sprite_ui_button1_normal.png"), new CCSprite("sprite_ui_button1_pressed.png"), this.MenuGame);
+        menuButton.SetOverlayImage(new CCSprite("sprite_text_button_menu.png"));
 
-        var menu = new CCMenu(button1, button2);
+        var menu = new CCMenu(restartButton, menuButton);
         menu.AlignItemsVertically(10);
         menu.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 - 60);
         background3.AddChild(menu);
 
         // The level label sits 40 units above centre and the score label 10 units above. Both stay
         // clear of the menu placed 60 units below centre.
-        _label1 = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
-        _label1.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 40);
-        _label1.AnchorPoint = new CCPoint(0.5f, 0.5f);
-        _label1.Scale = 0.5f * SceneManager.Current.FontScale;
+        _levelLabel = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
+        _levelLabel.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 40);
+        _levelLabel.AnchorPoint = new CCPoint(0.5f, 0.5f);
+        _levelLabel.Scale = 0.5f * SceneManager.Current.FontScale;
 
-        _label2 = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
-        _label2.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 10);
-        _label2.AnchorPoint = new CCPoint(0.5f, 0.5f);
-        _label2.Scale = 0.5f * SceneManager.Current.FontScale;
+        _scoreLabel = new CCLabel(SceneManager.Current.Font, "", CCSize.Zero, CCLabelFormat.BitMapFont);
+        _scoreLabel.Position = new CCPoint(background3.ContentSize.Width / 2, background3.ContentSize.Height / 2 + 10);
+        _scoreLabel.AnchorPoint = new CCPoint(0.5f, 0.5f);
+        _scoreLabel.Scale = 0.5f * SceneManager.Current.FontScale;
 
-        // Needs _label1 and _label2 to exist already. It runs before they are attached, so they
+        // Needs _levelLabel and _scoreLabel to exist already. It runs before they are attached, so they
         // appear with their text set.
         UpdateGameStatistics();
 
-        background3.AddChild(_label1);
-        background3.AddChild(_label2);
+        background3.AddChild(_levelLabel);
+        background3.AddChild(_scoreLabel);
 
-        AddInputElements(button1, button2);
+        AddInputElements(restartButton, menuButton);
     }
     #endregion
     #region Public Methods
@@ -75,8 +75,8 @@ public class MenuGameOverLayer : MenuBaseInputLayer
         var score = SceneManager.Current.GetScore();
         string levelText = string.Format("Level {0}", SceneManager.Current.GetCurrentLevel());
         string scoreText = string.Format("Score {0}", score.ScoreValue);
-        _label1.Text = levelText;
-        _label2.Text = scoreText;
+        _levelLabel.Text = levelText;
+        _scoreLabel.Text = scoreText;
 
         if (score.ScoreValue > 0)
         {

@@ -12,7 +12,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
     /// </summary>
     public class MenuHelpLayer : MenuBaseLayer
     {
-        CCRenderTexture _scoresTexture;
+        CCRenderTexture _pagesTexture;
 
         CCPoint _startTouchPoint;
         float _currentScrollPosition;
@@ -43,12 +43,12 @@ namespace Obnelio.ToadsWorld.Layers.Menu
             // The texture keeps the panel's logical size but gets twice the pixel size times the
             // render target scale. For example, at scale 1 a 414x184 panel renders into 828x368
             // pixels, which keeps the pictures sharp on dense screens.
-            _scoresTexture = new CCRenderTexture(scrollerBackground.ContentSize, scrollerBackground.ContentSize * 2 * SceneManager.Current.RenderTargetScale);
-            _scoresTexture.Texture.IsAntialiased = true;
+            _pagesTexture = new CCRenderTexture(scrollerBackground.ContentSize, scrollerBackground.ContentSize * 2 * SceneManager.Current.RenderTargetScale);
+            _pagesTexture.Texture.IsAntialiased = true;
 
             // The quad is one unit shorter than the panel, presumably so its top edge stays clear
             // of the black frame's border line.
-            var textureSprite = new CCGeometryNodeRect(new CCPoint(0f, 0f), new CCSize { Width = scrollerBackground.ContentSize.Width, Height = scrollerBackground.ContentSize.Height - 1 }, _scoresTexture.Texture);
+            var textureSprite = new CCGeometryNodeRect(new CCPoint(0f, 0f), new CCSize { Width = scrollerBackground.ContentSize.Width, Height = scrollerBackground.ContentSize.Height - 1 }, _pagesTexture.Texture);
             scrollerBackground.AddChild(textureSprite);
 
             // This must load before the help sprites below are created, because they are looked up
@@ -157,9 +157,9 @@ namespace Obnelio.ToadsWorld.Layers.Menu
         /// </summary>
         void UpdateRenderTexture()
         {
-            _scoresTexture.BeginWithClear(CCColor4B.Transparent);
+            _pagesTexture.BeginWithClear(CCColor4B.Transparent);
             Scroller.Visit();
-            _scoresTexture.End();
+            _pagesTexture.End();
         }
 
         public void BackToMenu(object sender)

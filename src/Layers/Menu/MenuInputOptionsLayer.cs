@@ -117,13 +117,12 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			CCInputAssignGamepadButton buttonGamepadButtonJump = null, buttonGamepadButtonMove = null;
 			if (CCDevice.IsGamepadPresent) {
 				// Buttons for button bindings
-				buttonGamepadButtonJump = new CCInputAssignGamepadButton (SceneManager.Current.Font, SettingsManager.Current.GamepadButtonJumpString, OnGamepadButtonMoveAssigned);
+				buttonGamepadButtonJump = new CCInputAssignGamepadButton (SceneManager.Current.Font, SettingsManager.Current.GamepadButtonJumpString, OnGamepadButtonJumpAssigned);
 				buttonGamepadButtonJump.Position = new CCPoint (panel.ContentSize.Width - 20, gamepadButtonJumpText.Position.Y);
 				buttonGamepadButtonJump.AnchorPoint = new CCPoint (1, 0.5f);
 				panel.AddChild (buttonGamepadButtonJump);
 
-				// This callback writes GamepadButtonMoveString, despite its name.
-				buttonGamepadButtonMove = new CCInputAssignGamepadButton (SceneManager.Current.Font, SettingsManager.Current.GamepadButtonMoveString, OnGamepadButtonJumpAssigned);
+				buttonGamepadButtonMove = new CCInputAssignGamepadButton (SceneManager.Current.Font, SettingsManager.Current.GamepadButtonMoveString, OnGamepadButtonMoveAssigned);
 				buttonGamepadButtonMove.Position = new CCPoint (panel.ContentSize.Width - 20, gamepadButtonMoveText.Position.Y);
 				buttonGamepadButtonMove.AnchorPoint = new CCPoint (1, 0.5f);
 				panel.AddChild (buttonGamepadButtonMove);
@@ -189,12 +188,12 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			SettingsManager.Current.KeyboardKeyMoveString = key;
 		}
 
-		void OnGamepadButtonMoveAssigned (string button)
+		void OnGamepadButtonJumpAssigned (string button)
 		{
 			SettingsManager.Current.GamepadButtonJumpString = button;
 		}
 
-		void OnGamepadButtonJumpAssigned (string button)
+		void OnGamepadButtonMoveAssigned (string button)
 		{
 			SettingsManager.Current.GamepadButtonMoveString = button;
 		}

@@ -21,10 +21,10 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			var mainResolution = SceneManager.Current.GameView.DesignResolution;
 
 			// setup menu background
-			var bgBox1 = new CCSprite("sprite_ui_menu_background2.png");
-			bgBox1.Position = new CCPoint(0, mainResolution.Height / 2);
-			bgBox1.AnchorPoint = new CCPoint(0, 0.5f);
-			AddChild(bgBox1);
+			var backgroundLeft = new CCSprite("sprite_ui_menu_background2.png");
+			backgroundLeft.Position = new CCPoint(0, mainResolution.Height / 2);
+			backgroundLeft.AnchorPoint = new CCPoint(0, 0.5f);
+			AddChild(backgroundLeft);
 
 			// setup custom keyboard
 			var keyboard = new CCKeyboard(SceneManager.Current.Font, OnKeyboardEvent);
@@ -34,44 +34,44 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			AddChild(keyboard, 1);
 
 			// setup background
-			var bgBox2 = new CCSprite("sprite_ui_background1.png");
-			bgBox2.Position = new CCPoint(mainResolution.Width / 2, 184);
-			AddChild(bgBox2);
+			var panel = new CCSprite("sprite_ui_background1.png");
+			panel.Position = new CCPoint(mainResolution.Width / 2, 184);
+			AddChild(panel);
 
 			// setup player text
 			var playerText = new CCSprite("sprite_text_menu_player.png");
 			playerText.Position = new CCPoint(20, 200);
 			playerText.AnchorPoint = new CCPoint(0, 0.5f);
-			bgBox2.AddChild(playerText);
+			panel.AddChild(playerText);
 
 			// setup volume text
 			var volumeText = new CCSprite("sprite_text_menu_background_music.png");
 			volumeText.Position = new CCPoint(20, 158);
 			volumeText.AnchorPoint = new CCPoint(0, 0.5f);
-			bgBox2.AddChild(volumeText);
+			panel.AddChild(volumeText);
 
 			// setup SFX text
 			var sfxText = new CCSprite("sprite_text_menu_sound_fx.png");
 			sfxText.Position = new CCPoint(20, 116);
 			sfxText.AnchorPoint = new CCPoint(0, 0.5f);
-			bgBox2.AddChild(sfxText);
+			panel.AddChild(sfxText);
 
 			// setup reset text
 			var playerReset = new CCSprite("sprite_text_menu_reset_game.png");
 			playerReset.Position = new CCPoint(20, 74);
 			playerReset.AnchorPoint = new CCPoint(0, 0.5f);
-			bgBox2.AddChild(playerReset);
+			panel.AddChild(playerReset);
 
 			var syncScoresOnline = new CCSprite("sprite_text_menu_sync_scores_online.png");
 			syncScoresOnline.Position = new CCPoint(20, 32);
 			syncScoresOnline.AnchorPoint = new CCPoint(0, 0.5f);
-			bgBox2.AddChild(syncScoresOnline);
+			panel.AddChild(syncScoresOnline);
 
 			// draw player name box
 			var playerBox = new CCSprite("sprite_ui_player_textbox.png");
-			playerBox.Position = new CCPoint(bgBox2.ContentSize.Width - 20, playerText.Position.Y);
+			playerBox.Position = new CCPoint(panel.ContentSize.Width - 20, playerText.Position.Y);
 			playerBox.AnchorPoint = new CCPoint(1.0f, 0.5f);
-			bgBox2.AddChild(playerBox);
+			panel.AddChild(playerBox);
 
 			// The text box starts from the saved name and takes its characters from the hidden
 			// custom keyboard passed in here, not from the system keyboard.
@@ -88,22 +88,22 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 				ChangeMusicVolume);
 			// The slider is right-aligned 20 units from the panel edge and raised 4 units above
 			// its label's centre line.
-			_musicVolumeSlider.Position = new CCPoint(bgBox2.ContentSize.Width - 20, volumeText.Position.Y + 4);
+			_musicVolumeSlider.Position = new CCPoint(panel.ContentSize.Width - 20, volumeText.Position.Y + 4);
 			_musicVolumeSlider.AnchorPoint = new CCPoint(1.0f, 0.5f);
 			// The second argument is passed as true both here and after a reset, whenever the
 			// slider is set from the stored setting.
 			_musicVolumeSlider.SetValue(SettingsManager.Current.BackgroundVolume, true);
-			bgBox2.AddChild(_musicVolumeSlider);
+			panel.AddChild(_musicVolumeSlider);
 
 			// setup SFX volume slider
 			_fxVolumeSlider = new CCSliderControl(
 				new CCSprite("sprite_ui_slider_background.png"),
 				new CCSprite("sprite_ui_slider_indicator.png"),
 				ChangeFxVolume);
-			_fxVolumeSlider.Position = new CCPoint(bgBox2.ContentSize.Width - 20, sfxText.Position.Y + 4);
+			_fxVolumeSlider.Position = new CCPoint(panel.ContentSize.Width - 20, sfxText.Position.Y + 4);
 			_fxVolumeSlider.AnchorPoint = new CCPoint(1.0f, 0.5f);
 			_fxVolumeSlider.SetValue(SettingsManager.Current.FxVolume, true);
-			bgBox2.AddChild(_fxVolumeSlider);
+			panel.AddChild(_fxVolumeSlider);
 
 			var resetButtonBox = new CCMenuItemSpriteOverlay(
 				new CCSprite("sprite_ui_button3_normal.png"),
@@ -115,9 +115,9 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			resetButton.ContentSize = resetButtonBox.ContentSize;
 			// The menu is anchored on its right edge, so half its width is also subtracted; for a
 			// 100-wide button this puts the right edge at panel width minus 70.
-			resetButton.Position = new CCPoint(bgBox2.ContentSize.Width - 20 - resetButton.ContentSize.Width / 2, playerReset.Position.Y);
+			resetButton.Position = new CCPoint(panel.ContentSize.Width - 20 - resetButton.ContentSize.Width / 2, playerReset.Position.Y);
 			resetButton.AnchorPoint = new CCPoint(1, 0.5f);
-			bgBox2.AddChild(resetButton);
+			panel.AddChild(resetButton);
 
 			// setup menu items
 			_syncScoresOnlineOnItem = new CCMenuItemSpriteOverlay(
@@ -137,9 +137,9 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 
 			CCMenu buttonMenu = new CCMenu(syncScoresOnlineItem);
 			buttonMenu.ContentSize = syncScoresOnlineItem.ContentSize;
-			buttonMenu.Position = new CCPoint(bgBox2.ContentSize.Width - 20 - buttonMenu.ContentSize.Width / 2, syncScoresOnline.Position.Y);
+			buttonMenu.Position = new CCPoint(panel.ContentSize.Width - 20 - buttonMenu.ContentSize.Width / 2, syncScoresOnline.Position.Y);
 			buttonMenu.AnchorPoint = new CCPoint(1, 0.5f);
-			bgBox2.AddChild(buttonMenu);
+			panel.AddChild(buttonMenu);
 
 			var backButtonBox = new CCMenuItemSpriteOverlay(
 				new CCSprite("sprite_ui_button1_normal.png"),

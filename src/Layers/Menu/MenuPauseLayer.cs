@@ -13,14 +13,14 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			var mainResolution = SceneManager.Current.GameView.DesignResolution;
 
 			// setup background
-			var bgBox2 = new CCSprite("sprite_ui_background3.png");
-			bgBox2.Position = new CCPoint(mainResolution.Width / 2, mainResolution.Height / 2);
-			AddChild(bgBox2);
+			var panel = new CCSprite("sprite_ui_background3.png");
+			panel.Position = new CCPoint(mainResolution.Width / 2, mainResolution.Height / 2);
+			AddChild(panel);
 
 			// setup title
 			var titleText = new CCSprite("sprite_text_menu_game_paused.png");
-			titleText.Position = new CCPoint(bgBox2.ContentSize.Width / 2, bgBox2.ContentSize.Height - 40);
-			bgBox2.AddChild(titleText);
+			titleText.Position = new CCPoint(panel.ContentSize.Width / 2, panel.ContentSize.Height - 40);
+			panel.AddChild(titleText);
 
 			// setup menu items
 			var resumeButton = new CCMenuItemSpriteOverlay(
@@ -48,8 +48,8 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			buttons.AlignItemsVertically(10);
 			// The button column sits 20 units below the panel centre, leaving room for the title
 			// 40 units below the top edge.
-			buttons.Position = new CCPoint(bgBox2.ContentSize.Width / 2, bgBox2.ContentSize.Height / 2 - 20);
-			bgBox2.AddChild(buttons);
+			buttons.Position = new CCPoint(panel.ContentSize.Width / 2, panel.ContentSize.Height / 2 - 20);
+			panel.AddChild(buttons);
 
 			AddInputElements(resumeButton, restartButton, menuButton);
 		}

@@ -25,10 +25,10 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			var mainResolution = SceneManager.Current.GameView.DesignResolution;
 
 			// setup menu background
-			var bgBox1 = new CCSprite("sprite_ui_menu_background2.png");
-			bgBox1.Position = new CCPoint(0, mainResolution.Height / 2);
-			bgBox1.AnchorPoint = new CCPoint(0f, 0.5f);
-			AddChild(bgBox1);
+			var backgroundLeft = new CCSprite("sprite_ui_menu_background2.png");
+			backgroundLeft.Position = new CCPoint(0, mainResolution.Height / 2);
+			backgroundLeft.AnchorPoint = new CCPoint(0f, 0.5f);
+			AddChild(backgroundLeft);
 
 			// setup background
 			_backgroundBox = new CCSprite("sprite_ui_background1.png");
