@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement01(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey01";
+            _achievementKey = AchievementKeys.kAchievementKey01;
             SetAchievementText("Balloon Trick Novice");
             SetAchievementDescriptionText("Do at least 3 balloon tricks");
         }

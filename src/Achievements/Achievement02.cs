@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement02(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey02";
+            _achievementKey = AchievementKeys.kAchievementKey02;
             SetAchievementText("Balloon Trick Intermediate");
             SetAchievementDescriptionText("Do at least 6 balloon tricks");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement03(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey03";
+            _achievementKey = AchievementKeys.kAchievementKey03;
             SetAchievementText("Master of Ballon Tricks");
             SetAchievementDescriptionText("Do at least 12 balloon tricks");
         }

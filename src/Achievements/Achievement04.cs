@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement04(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey04";
+            _achievementKey = AchievementKeys.kAchievementKey04;
             SetAchievementText("Bee Muncher");
             SetAchievementDescriptionText("Eat at least 18 bees in level 2");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement05(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey05";
+            _achievementKey = AchievementKeys.kAchievementKey05;
             SetAchievementText("Super Bee Muncher");
             SetAchievementDescriptionText("Eat every bee in level 6");
         }

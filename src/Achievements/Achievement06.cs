@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement06(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey06";
+            _achievementKey = AchievementKeys.kAchievementKey06;
             SetAchievementText("Sweet Temptation");
             SetAchievementDescriptionText("Eat at least 6 candy canes");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement07(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey07";
+            _achievementKey = AchievementKeys.kAchievementKey07;
             SetAchievementText("Dragonfly Muncher");
             SetAchievementDescriptionText("Eat at least 8 dragonflies in level 3");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement08(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey08";
+            _achievementKey = AchievementKeys.kAchievementKey08;
             SetAchievementText("Super Dragonfly Muncher");
             SetAchievementDescriptionText("Eat every dragonfly in level 5");
         }

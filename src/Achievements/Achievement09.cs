@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement09(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey09";
+            _achievementKey = AchievementKeys.kAchievementKey09;
             SetAchievementText("Lemon Lover");
             SetAchievementDescriptionText("Eat at least 20 lemons");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement10(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey10";
+            _achievementKey = AchievementKeys.kAchievementKey10;
             SetAchievementText("Cherry Collector");
             SetAchievementDescriptionText("Eat at least 25 cherries");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement11(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey11";
+            _achievementKey = AchievementKeys.kAchievementKey11;
             SetAchievementText("Plum Picker");
             SetAchievementDescriptionText("Eat at least 25 plums");
         }

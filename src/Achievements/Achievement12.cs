@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement12(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey12";
+            _achievementKey = AchievementKeys.kAchievementKey12;
             SetAchievementText("Mosquito Muncher");
             SetAchievementDescriptionText("Eat at least 50 mosquitos in level 1");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement13(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey13";
+            _achievementKey = AchievementKeys.kAchievementKey13;
             SetAchievementText("Super Mosquito Muncher");
             SetAchievementDescriptionText("Eat every mosquito in level 4");
         }

@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement14(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey14";
+            _achievementKey = AchievementKeys.kAchievementKey14;
             SetAchievementText("Thrifty Hopper");
             SetAchievementDescriptionText("Don't jump more than 30 times\nin level 4");
         }

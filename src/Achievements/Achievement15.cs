@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement15(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey15";
+            _achievementKey = AchievementKeys.kAchievementKey15;
             SetAchievementText("Balloon Trick Expert");
             SetAchievementDescriptionText("Do at least 9 balloon tricks");
         }

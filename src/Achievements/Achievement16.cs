@@ -5,7 +5,7 @@ namespace Obnelio.ToadsWorld.Achievements
         public Achievement16(AchievementState achievementState, AchievementText achievementText)
             : base(achievementState, achievementText)
         {
-            _achievementKey = "kAchievementKey16";
+            _achievementKey = AchievementKeys.kAchievementKey16;
             SetAchievementText("Extra Thrifty Hopper");
             SetAchievementDescriptionText("Don't jump more than 33 times in level 8");
         }

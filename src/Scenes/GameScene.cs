@@ -139,7 +139,7 @@ namespace Obnelio.ToadsWorld.Scenes
 
                 // The physics X position times 48 gives pixels. The level ends once the frog
                 // passes the level width less one tile. In test mode it ends after 32 units.
-                if ( _world.GetPlayerBodyPositionX() * 48 > SceneManager.Current.GetLevelWidthInPixelsOneTileSmaller() || ( SceneManager.Current.IsLevelTestModeOn && _world.GetPlayerBodyPositionX() * 48 > 32 * WorldSettings.UnitScale ) ) {
+                if ( _world.GetPlayerBodyPositionX() * WorldSettings.UnitScale > SceneManager.Current.GetLevelWidthInPixelsOneTileSmaller() || ( SceneManager.Current.IsLevelTestModeOn && _world.GetPlayerBodyPositionX() * WorldSettings.UnitScale > 32 * WorldSettings.UnitScale ) ) {
 					SceneManager.Current.StartNextLevelScene();
 				}
                 // Item collisions are skipped once the frog is dead. Ground contacts are still

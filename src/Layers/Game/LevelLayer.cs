@@ -42,8 +42,8 @@ namespace Obnelio.ToadsWorld.Layers.Game
             {
                 new b2Vec2(0f, -0.625f),
                 new b2Vec2(0f, -0.8333333f),
-                new b2Vec2(width / 48f, -0.8333333f),
-                new b2Vec2(width / 48f, -0.625f)
+                new b2Vec2(width / World.PTM_RATIO, -0.8333333f),
+                new b2Vec2(width / World.PTM_RATIO, -0.625f)
             };
             shape.Set(vectors, 4);
 
@@ -115,14 +115,14 @@ namespace Obnelio.ToadsWorld.Layers.Game
             CCSizeI screenSize = SceneManager.Current.GameView.DesignResolution;
             // The visible band reaches two screen widths, in physics units, on each side of the
             // player.
-            float visibleScreenWidth = screenSize.Width / 48f * 2;
+            float visibleScreenWidth = screenSize.Width / World.PTM_RATIO * 2;
 
             foreach (var element in Children)
             {
                 if (element is CCSprite)
                 {
-                    element.Visible = (element.Position.X / 48f < playerPosition + visibleScreenWidth &&
-                        element.Position.X / 48f > playerPosition - visibleScreenWidth);
+                    element.Visible = (element.Position.X / World.PTM_RATIO < playerPosition + visibleScreenWidth &&
+                        element.Position.X / World.PTM_RATIO > playerPosition - visibleScreenWidth);
                 }
             }
         }
@@ -144,8 +144,8 @@ namespace Obnelio.ToadsWorld.Layers.Game
 
             bdef.userData = _solidGround;
             b2Body groundBody = world.CreateBody(bdef);
-            shape.Set(new b2Vec2[] { new b2Vec2(x / 48f, -0.41666666f), new b2Vec2((x + width) / 48f,
-                 -0.41666666f), new b2Vec2((x + width) / 48f, height / 48f), new b2Vec2(x / 48f, height / 48f) }, 4);
+            shape.Set(new b2Vec2[] { new b2Vec2(x / World.PTM_RATIO, -0.41666666f), new b2Vec2((x + width) / World.PTM_RATIO,
+                 -0.41666666f), new b2Vec2((x + width) / World.PTM_RATIO, height / World.PTM_RATIO), new b2Vec2(x / World.PTM_RATIO, height / World.PTM_RATIO) }, 4);
             groundBody.CreateFixture(fdef);
         }
 
@@ -169,15 +169,15 @@ namespace Obnelio.ToadsWorld.Layers.Game
 
             // b1 to b4 are the outer corners of the basin and f1 to f4 the inner floor corners,
             // inset by border and lowered by depth.
-            var b1 = new b2Vec2(x / 48f, height / 48f);
-            var b2 = new b2Vec2(x / 48f, -0.41666666f);
-            var b3 = new b2Vec2((x + width) / 48f, -0.41666666f);
-            var b4 = new b2Vec2((x + width) / 48f, height / 48f);
+            var b1 = new b2Vec2(x / World.PTM_RATIO, height / World.PTM_RATIO);
+            var b2 = new b2Vec2(x / World.PTM_RATIO, -0.41666666f);
+            var b3 = new b2Vec2((x + width) / World.PTM_RATIO, -0.41666666f);
+            var b4 = new b2Vec2((x + width) / World.PTM_RATIO, height / World.PTM_RATIO);
 
-            var f1 = new b2Vec2((x + width - border) / 48f, (height - depth) / 48f);
-            var f2 = new b2Vec2((x + border) / 48f, (height - depth) / 48f);
-            var f3 = new b2Vec2((x + border) / 48f, -0.41666666f);
-            var f4 = new b2Vec2((x + width - border) / 48f, -0.41666666f);
+            var f1 = new b2Vec2((x + width - border) / World.PTM_RATIO, (height - depth) / World.PTM_RATIO);
+            var f2 = new b2Vec2((x + border) / World.PTM_RATIO, (height - depth) / World.PTM_RATIO);
+            var f3 = new b2Vec2((x + border) / World.PTM_RATIO, -0.41666666f);
+            var f4 = new b2Vec2((x + width - border) / World.PTM_RATIO, -0.41666666f);
 
             // The basin is split into left wall, floor and right wall, because a single Box2D
             // polygon must be convex and the basin is not.

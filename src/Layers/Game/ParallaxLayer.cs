@@ -44,15 +44,15 @@ namespace Obnelio.ToadsWorld.Layers.Game
 
             float playerPosition = _world.GetPlayerBodyPositionX();
             CCSizeI screenSize = SceneManager.Current.GameView.DesignResolution;
-            float visibleScreenWidth = screenSize.Width / 48f * 2;
+            float visibleScreenWidth = screenSize.Width / World.PTM_RATIO * 2;
 
             // Children stays null until the first child is added, so an empty layer skips culling.
             if (ParallaxNode.Children != null)
             {
                 foreach (CCNode element in ParallaxNode.Children)
                 {
-                    element.Visible = ((x + element.Position.X) / 48f < playerPosition + visibleScreenWidth &&
-                        (x + element.Position.X) / 48f > playerPosition - visibleScreenWidth);
+                    element.Visible = ((x + element.Position.X) / World.PTM_RATIO < playerPosition + visibleScreenWidth &&
+                        (x + element.Position.X) / World.PTM_RATIO > playerPosition - visibleScreenWidth);
                 }
             }
         }

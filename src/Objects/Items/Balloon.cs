@@ -19,8 +19,8 @@ namespace Obnelio.ToadsWorld.Objects.Items
 
         public Balloon(CCPoint position, string filename, World world, Frog.Frog frog) : base(position, filename, world, frog)
         {
-            // Tag 2 marks this node as a balloon.
-            Tag = 2;
+            // Tagged as an item, so a contact with the frog calls Eaten.
+            Tag = ITEM_TAG;
             Position = position;
             Visible = false;
             _balloonHit = false;

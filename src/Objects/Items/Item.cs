@@ -41,7 +41,7 @@ namespace Obnelio.ToadsWorld.Objects.Items
             // The divide by 48 converts design pixels to physics units, so WinSizeWidth is the
             // visibility half-width in metres; with a width of 960 it is 20.
             var winSize = (CCSize)SceneManager.Current.GameView.DesignResolution;
-            WinSizeWidth = winSize.Width / 48;
+            WinSizeWidth = winSize.Width / World.PTM_RATIO;
         }
 
         public virtual void InitItem()
@@ -51,13 +51,13 @@ namespace Obnelio.ToadsWorld.Objects.Items
             var bodyDef = new b2BodyDef { type = b2BodyType.b2_staticBody };
             // Box2D positions are the node position divided by 48, the same scale used throughout
             // these items.
-            bodyDef.position.Set(Position.X / 48, Position.Y / 48);
+            bodyDef.position.Set(Position.X / World.PTM_RATIO, Position.Y / World.PTM_RATIO);
             bodyDef.userData = this;
             bodyDef.fixedRotation = true;
 
             // Radius is a quarter of the sprite width in physics units, so only the middle of the
             // sprite triggers; a 96-pixel sprite gives 0.5.
-            var dynamicCircle = new b2CircleShape { Radius = Sprite.ContentSize.Width / 48 / 4 };
+            var dynamicCircle = new b2CircleShape { Radius = Sprite.ContentSize.Width / World.PTM_RATIO / 4 };
 
             var fixtureDef = new b2FixtureDef
             {
@@ -176,9 +176,9 @@ namespace Obnelio.ToadsWorld.Objects.Items
                     Sprite.Visible = false;
                     ScoreBonusSprite.Visible = true;
                     var lastBounce = SceneManager.Current.GetScore().GetAchievementState().lastBounce;
-                    // A last bounce of 3 earns the larger bounce bonus; 1 is solid ground and 2 is
-                    // a pond.
-                    if (lastBounce == 3)
+                    // A last bounce off a balloon earns the larger bounce bonus; solid ground and a
+                    // pond do not.
+                    if (lastBounce == Balloon.BALLOON_BOUNCE)
                     {
                         ScoreBonusSprite.Color = new CCColor3B(255, 227, 158);
                         IncreaseScoreAndEnergyBounceBonus();

@@ -69,7 +69,7 @@ namespace Obnelio.ToadsWorld.Objects.Items
                 {
                     // yDiff is how far the body sits below the spawn point in pixels; the mosquito
                     // bounces between 0 and 60 pixels below it.
-                    var yDiff = _originalPosition.Y - (CurrentPosition.y * 48);
+                    var yDiff = _originalPosition.Y - (CurrentPosition.y * World.PTM_RATIO);
                     if (yDiff > 60)
                     {
                         _moveUp = true;

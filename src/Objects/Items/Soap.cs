@@ -37,12 +37,12 @@ namespace Obnelio.ToadsWorld.Objects.Items
             var b2World = World.b2World();
 
             var bodyDef = new b2BodyDef { type = b2BodyType.b2_staticBody};
-            bodyDef.position.Set(Position.X / 48, Position.Y / 48);
+            bodyDef.position.Set(Position.X / World.PTM_RATIO, Position.Y / World.PTM_RATIO);
             bodyDef.userData = this;
             bodyDef.fixedRotation = true;
 
             // Half the radius used by other items, so the frog must hit closer to the centre.
-            var dynamicCircle = new b2CircleShape { Radius = Sprite.ContentSize.Width / 48 / 8 };
+            var dynamicCircle = new b2CircleShape { Radius = Sprite.ContentSize.Width / World.PTM_RATIO / 8 };
 
             var fixtureDef = new b2FixtureDef
             {
