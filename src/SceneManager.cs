@@ -252,8 +252,7 @@ namespace Obnelio.ToadsWorld
 
             CCSpriteFrameCache.SharedSpriteFrameCache.AddSpriteFrames(spriteSheetFilename);
 
-            GameScene gameSceneData = new GameScene(GameView, tileMap);
-            return gameSceneData;
+            return new GameScene(GameView, tileMap);
         }
 
         public void StartIntroScene()

@@ -161,12 +161,10 @@ namespace Obnelio.ToadsWorld.Achievements
         }
         public void IncrementHitNumberOfInsectsInARow()
         {
-            int n = maxNumberOfInsectsInARowTotal;
-            int n2 = hitNumberOfInsectsInARow + 1;
-            hitNumberOfInsectsInARow = n2;
+            hitNumberOfInsectsInARow++;
             // Example: a streak of 25 stores 15. Below 10 the difference is negative, so the
             // maximum stays at least at its previous value.
-            maxNumberOfInsectsInARowTotal = Math.Max(n, n2 - superFlowStartingPoint);
+            maxNumberOfInsectsInARowTotal = Math.Max(maxNumberOfInsectsInARowTotal, hitNumberOfInsectsInARow - superFlowStartingPoint);
         }
         public void IncreaseTime(float deltaTime)
         {

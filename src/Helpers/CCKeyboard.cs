@@ -60,7 +60,6 @@ namespace Obnelio.ToadsWorld.Helpers
         {
             const int keySize = 26;
             const int padding = 10;
-            var keySizeObj = new CCSize(keySize, keySize);
 
             // The keyboard is 10 keys wide by 4 rows, plus padding: 280 by 124.
             ContentSize = new CCSize(10 * keySize + 2 * padding, 4 * keySize + 2 * padding);

@@ -87,7 +87,7 @@ namespace Obnelio.ToadsWorld.Helpers
 
             if (!setInitialValue)
             {
-                _target((object)this, _value);
+                _target(this, _value);
             }
         }
 
@@ -173,7 +173,7 @@ namespace Obnelio.ToadsWorld.Helpers
                 // The knob position is turned back into 0..1. For example, a knob at 100 on
                 // 10..190 gives 0.5.
                 _value = (slider.Position.X - _minX) / (_maxX - _minX);
-                _target((object)this, _value);
+                _target(this, _value);
 
                 _isTouchForThis = false;
             }

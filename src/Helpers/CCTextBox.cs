@@ -111,8 +111,8 @@ namespace Obnelio.ToadsWorld.Helpers
                 }
 
                 // Alphabet or numeric keys
-                if ((int)obj.Keys >= (int)CCKeys.A && (int)obj.Keys <= (int)CCKeys.Z ||
-                    (int)obj.Keys >= (int)CCKeys.D0 && (int)obj.Keys <= (int)CCKeys.D9)
+                if (obj.Keys >= CCKeys.A && obj.Keys <= CCKeys.Z ||
+                    obj.Keys >= CCKeys.D0 && obj.Keys <= CCKeys.D9)
                 {
                     // Letter and digit key codes are cast straight to characters, which gives
                     // upper-case letters and the digits 0 to 9.

@@ -162,10 +162,10 @@ namespace Obnelio.ToadsWorld.Scenes
             for(b2Body body = _world.b2World().BodyList; body != null; body=body.Next) {
 
 				// Bodies without a node attached have nothing to move and are skipped.
-				if ( (object) body.UserData != null ) {
+				if ( body.UserData != null ) {
 
                     CCNode node = (CCNode)body.UserData;
-                    if( (int) node.Tag == (int) TagType.TAG_PLAYER ||  ( int ) node.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {
+                    if( node.Tag == (int) TagType.TAG_PLAYER ||  node.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {
                         node.Position = new CCPoint( body.Position.x * WorldSettings.UnitScale, body.Position.y * WorldSettings.UnitScale );
                     }
                 }
@@ -208,23 +208,23 @@ namespace Obnelio.ToadsWorld.Scenes
 				b2Body bodyA = contact.FixtureA.Body;
 				b2Body bodyB = contact.FixtureB.Body;
 
-				if ( ( object ) bodyA.UserData != null && ( object ) bodyB.UserData != null ) {
+				if ( bodyA.UserData != null && bodyB.UserData != null ) {
 					CCNode nodeA = ( CCNode ) bodyA.UserData;
 					CCNode nodeB = ( CCNode ) bodyB.UserData;
 					// A contact can list the frog as either fixture, so both orders are checked
 					// and only the item body is kept.
-					if ( ( int ) nodeA.Tag == ( int ) TagType.TAG_PLAYER && ( int ) nodeB.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {
+					if ( nodeA.Tag == ( int ) TagType.TAG_PLAYER && nodeB.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {
 						bodiesHitByFrog.Add( bodyB );
-					} else if ( ( int ) nodeA.Tag == ( int ) TagType.TAG_OBJECT_ITEM && ( int ) nodeB.Tag == ( int ) TagType.TAG_PLAYER ) {
+					} else if ( nodeA.Tag == ( int ) TagType.TAG_OBJECT_ITEM && nodeB.Tag == ( int ) TagType.TAG_PLAYER ) {
 						bodiesHitByFrog.Add( bodyA );
 					}
 				}
 			}
 
 			foreach ( b2Body body in bodiesHitByFrog ) {
-				if ( ( object ) body.UserData != null ) {
+				if ( body.UserData != null ) {
 					Item item = ( Item ) body.UserData;
-					if ( ( int ) item.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {
+					if ( item.Tag == ( int ) TagType.TAG_OBJECT_ITEM ) {
 						item.Eaten();
 					}
 				}
@@ -241,12 +241,12 @@ namespace Obnelio.ToadsWorld.Scenes
 				b2Body bodyA = contact.FixtureA.Body;
 				b2Body bodyB = contact.FixtureB.Body;
 
-				if ( ( object ) bodyA.UserData != null && ( object ) bodyB.UserData != null ) {
+				if ( bodyA.UserData != null && bodyB.UserData != null ) {
 					CCNode nodeA = ( CCNode ) bodyA.UserData;
 					CCNode nodeB = ( CCNode ) bodyB.UserData;
-					if ( ( ( int ) nodeA.Tag == ( int ) TagType.TAG_PLAYER && ( int ) nodeB.Tag == ( int ) TagType.TAG_OBJECT_GROUND ) ||
-						 ( ( int ) nodeA.Tag == ( int ) TagType.TAG_OBJECT_GROUND && ( int ) nodeB.Tag == ( int ) TagType.TAG_PLAYER ) ) {
-						if ( ( int ) nodeB.Tag == ( int ) TagType.TAG_OBJECT_GROUND ) {
+					if ( ( nodeA.Tag == ( int ) TagType.TAG_PLAYER && nodeB.Tag == ( int ) TagType.TAG_OBJECT_GROUND ) ||
+						 ( nodeA.Tag == ( int ) TagType.TAG_OBJECT_GROUND && nodeB.Tag == ( int ) TagType.TAG_PLAYER ) ) {
+						if ( nodeB.Tag == ( int ) TagType.TAG_OBJECT_GROUND ) {
 							( ( SolidGround ) nodeB ).HitGround();
 						} else {
 							( ( SolidGround ) nodeA ).HitGround();
@@ -259,9 +259,9 @@ namespace Obnelio.ToadsWorld.Scenes
 						}
 						_frogLayer.Frog.Jump();
 						return;
-					} else if ( ( ( int ) nodeA.Tag == ( int ) TagType.TAG_PLAYER && ( int ) nodeB.Tag == ( int ) TagType.TAG_OBJECT_POND ) ||
-								( ( int ) nodeA.Tag == ( int ) TagType.TAG_OBJECT_POND && ( int ) nodeB.Tag == ( int ) TagType.TAG_PLAYER ) ) {
-						if ( ( int ) nodeB.Tag == ( int ) TagType.TAG_OBJECT_POND ) {
+					} else if ( ( nodeA.Tag == ( int ) TagType.TAG_PLAYER && nodeB.Tag == ( int ) TagType.TAG_OBJECT_POND ) ||
+								( nodeA.Tag == ( int ) TagType.TAG_OBJECT_POND && nodeB.Tag == ( int ) TagType.TAG_PLAYER ) ) {
+						if ( nodeB.Tag == ( int ) TagType.TAG_OBJECT_POND ) {
 							( ( Pond ) nodeB ).HitPond();
 						} else {
 							( ( Pond ) nodeA ).HitPond();

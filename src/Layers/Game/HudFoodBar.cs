@@ -43,10 +43,7 @@ namespace Obnelio.ToadsWorld.Layers.Game
             }
             else
             {
-                var colorRed = (byte)220;
-                var colorGreen = (byte)230;
-                var colorBlue = (byte)255;
-                _energyBar.Color = new CCColor3B(colorRed, colorGreen, colorBlue);
+                _energyBar.Color = new CCColor3B(220, 230, 255);
             }
         }
 
@@ -62,17 +59,17 @@ namespace Obnelio.ToadsWorld.Layers.Game
             if (normalizedValue < 0.5f)
             {
                 normalizedValue *= 2f;
-                colorRed = (byte)255;
+                colorRed = 255;
                 colorGreen = (byte)(normalizedValue * 255);
-                colorBlue = (byte)0;
+                colorBlue = 0;
             }
             else
             {
                 normalizedValue -= 0.5f;
                 normalizedValue *= 2f;
                 colorRed = (byte)((1f - normalizedValue) * 255);
-                colorGreen = (byte)255;
-                colorBlue = (byte)0;
+                colorGreen = 255;
+                colorBlue = 0;
             }
 
             _energyBar.Color = new CCColor3B(colorRed, colorGreen, colorBlue);

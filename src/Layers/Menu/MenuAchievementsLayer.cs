@@ -91,7 +91,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 
 
             if( group != null ) {
-                for( int i = group.Count, row = 0; row < i; row++ ) {
+                for( int row = 0; row < group.Count; row++ ) {
 
                     string achievementKey = group[row];
 
