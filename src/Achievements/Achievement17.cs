@@ -11,18 +11,13 @@ namespace Obnelio.ToadsWorld.Achievements
             SetAchievementText("Bubble Dodger");
             SetAchievementDescriptionText("Don't collide with any bubble\nin level 6");
         }
-        /// <summary>
-        /// Checked with the finished level's number, so 6 here means reaching level 7; the soap
-        /// total spans the whole run.
-        /// </summary>
         public override String CheckForAchievementKey(int levelNumber)
         {
-            // The run-wide pond total must still be zero when level 8 ends, which is when level 9
-            // is reached.
             return null;
         }
         /// <summary>
-        /// The finished level is passed in, so completing level 7 means level 8 has been reached.
+        /// The finished level is passed in, and the soap count is that level's own, so only
+        /// bubbles hit in level 6 count.
         /// </summary>
         public override String CheckForLevelAchievementKey(int levelNumber)
         {

@@ -223,8 +223,8 @@ namespace Obnelio.ToadsWorld.Helpers
             _currentFocusIndex += goToNextKey ? 1 : -1;
             if (_currentFocusIndex < 0)
             {
-                // The first press backward from the unfocused state (-1) lands on key 27, because
-                // -2 wraps to the last index.
+                // The first press backward from the unfocused state (-1) lands on the last key,
+                // because -2 wraps to the last index.
                 _currentFocusIndex = _totalKeys - 1;
             }
             else if (_currentFocusIndex > _totalKeys - 1)

@@ -40,9 +40,8 @@ namespace Obnelio.ToadsWorld.Layers.Game
             foreach (var item in objects.Objects)
             {
                 int elementX = int.Parse(item["x"]);
-                // Tile map object y is shifted by 512 into layer space, so a map y of 100 becomes
-                // 120 on screen only if the map value is -392; every layer here uses the same
-                // shift and must keep it.
+                // Tile map object y is shifted by 512 into layer space, so a map y of -392 becomes
+                // 120; every layer here uses the same shift and must keep it.
                 int elementY = 512 + int.Parse(item["y"]);
                 int gid = int.Parse(item["gid"]);
                 string spriteName = string.Format(filenameSprites, gid);

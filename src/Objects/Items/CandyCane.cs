@@ -39,7 +39,7 @@ namespace Obnelio.ToadsWorld.Objects.Items
 		public override void Eaten()
         {
             SceneManager.Current.GetScore().GetAchievementState().IncrementHitNumberOfCandyCanes();
-            // Eating it starts the frog's power mode, which freezes bees and dragonflies.
+            // Eating it starts the frog's power mode, which freezes the insects.
             Frog.StartPowerMode();
 
             base.Eaten();
