@@ -28,7 +28,7 @@ namespace Obnelio.ToadsWorld.Helpers
 
         #region Event handlers
 
-        private void OnGamepadButtonStatus(CCEventGamePadButton obj)
+        private void OnGamepadButtonStatus(CCEventGamePadButton buttonEvent)
         {
             if (WaitingForInput)
             {
@@ -36,27 +36,27 @@ namespace Obnelio.ToadsWorld.Helpers
 
                 // When several buttons are pressed in one event, only the first in the order A, B,
                 // X, Y, LeftShoulder, RightShoulder is taken.
-                if (obj.A == CCGamePadButtonStatus.Pressed)
+                if (buttonEvent.A == CCGamePadButtonStatus.Pressed)
                 {
                     button = "A";
                 }
-                else if (obj.B == CCGamePadButtonStatus.Pressed)
+                else if (buttonEvent.B == CCGamePadButtonStatus.Pressed)
                 {
                     button = "B";
                 }
-                else if (obj.X == CCGamePadButtonStatus.Pressed)
+                else if (buttonEvent.X == CCGamePadButtonStatus.Pressed)
                 {
                     button = "X";
                 }
-                else if (obj.Y == CCGamePadButtonStatus.Pressed)
+                else if (buttonEvent.Y == CCGamePadButtonStatus.Pressed)
                 {
                     button = "Y";
                 }
-                else if (obj.LeftShoulder == CCGamePadButtonStatus.Pressed)
+                else if (buttonEvent.LeftShoulder == CCGamePadButtonStatus.Pressed)
                 {
                     button = "LeftShoulder";
                 }
-                else if (obj.RightShoulder == CCGamePadButtonStatus.Pressed)
+                else if (buttonEvent.RightShoulder == CCGamePadButtonStatus.Pressed)
                 {
                     button = "RightShoulder";
                 }

@@ -28,12 +28,12 @@ namespace Obnelio.ToadsWorld.Helpers
 
         #region Event handlers
 
-        private void OnKeyPressed(CCEventKeyboard obj)
+        private void OnKeyPressed(CCEventKeyboard keyEvent)
         {
             if (WaitingForInput)
             {
                 // Escape cancels the assignment
-                if (obj.Keys == CCKeys.Escape)
+                if (keyEvent.Keys == CCKeys.Escape)
                 {
                     WaitingForInput = false;
                     return;
@@ -41,17 +41,17 @@ namespace Obnelio.ToadsWorld.Helpers
 
                 // Pause and the arrow keys can't be assigned; pressing one keeps the label
                 // waiting.
-                if (!(obj.Keys == CCKeys.Pause ||
-                    obj.Keys == CCKeys.Left ||
-                    obj.Keys == CCKeys.Right ||
-                    obj.Keys == CCKeys.Up ||
-                    obj.Keys == CCKeys.Down))
+                if (!(keyEvent.Keys == CCKeys.Pause ||
+                    keyEvent.Keys == CCKeys.Left ||
+                    keyEvent.Keys == CCKeys.Right ||
+                    keyEvent.Keys == CCKeys.Up ||
+                    keyEvent.Keys == CCKeys.Down))
                 {
                     CCAudioEngine.SharedEngine.PlayEffect(@"Sounds/sound_menu_button.wav", false);
                     // The key's enum name is both shown and stored, so the target gets names such
                     // as "Space".
-                    Text = obj.Keys.ToString();
-                    _target(obj.Keys.ToString());
+                    Text = keyEvent.Keys.ToString();
+                    _target(keyEvent.Keys.ToString());
                     WaitingForInput = false;
                 }
             }

@@ -77,7 +77,7 @@ namespace Obnelio.ToadsWorld.Helpers
             Text = _blinkState ? _text + "_" : _text;
         }
 
-        private bool OnTouchBegan(CCTouch touch, CCEvent arg2)
+        private bool OnTouchBegan(CCTouch touch, CCEvent touchEvent)
         {
             if (_textBoxSprite.BoundingBoxTransformedToWorld.ContainsPoint(touch.Location))
             {
@@ -92,7 +92,7 @@ namespace Obnelio.ToadsWorld.Helpers
             return false;
         }
 
-        private void OnTouchEnded(CCTouch touch, CCEvent arg2)
+        private void OnTouchEnded(CCTouch touch, CCEvent touchEvent)
         {
             if (Math.Abs(_startTouchLocation.X - touch.Location.X) < 10 &&
                 Math.Abs(_startTouchLocation.Y - touch.Location.Y) < 10)
@@ -101,22 +101,22 @@ namespace Obnelio.ToadsWorld.Helpers
             }
         }
 
-        private void OnKeyPressed(CCEventKeyboard obj)
+        private void OnKeyPressed(CCEventKeyboard keyEvent)
         {
             if (_isEditing)
             {
-                if (obj.Keys == CCKeys.Back)
+                if (keyEvent.Keys == CCKeys.Back)
                 {
                     RemoveFromEnd(false);
                 }
 
                 // Alphabet or numeric keys
-                if (obj.Keys >= CCKeys.A && obj.Keys <= CCKeys.Z ||
-                    obj.Keys >= CCKeys.D0 && obj.Keys <= CCKeys.D9)
+                if (keyEvent.Keys >= CCKeys.A && keyEvent.Keys <= CCKeys.Z ||
+                    keyEvent.Keys >= CCKeys.D0 && keyEvent.Keys <= CCKeys.D9)
                 {
                     // Letter and digit key codes are cast straight to characters, which gives
                     // upper-case letters and the digits 0 to 9.
-                    Append(((char)obj.Keys).ToString(), false);
+                    Append(((char)keyEvent.Keys).ToString(), false);
                 }
             }
         }

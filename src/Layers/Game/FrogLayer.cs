@@ -107,13 +107,13 @@ namespace Obnelio.ToadsWorld.Layers.Game
             _frog.FrogBody().LinearVelocity = velocity;
         }
 
-        private void OnTouchesBegan(List<CCTouch> arg1, CCEvent arg2)
+        private void OnTouchesBegan(List<CCTouch> touches, CCEvent touchEvent)
         {
             var jump = false;
             var move = false;
 
             // One multi-touch event can both jump and run when fingers are on both halves.
-            foreach (var touch in arg1)
+            foreach (var touch in touches)
             {
                 if (IsJumpControl(touch))
                 {
@@ -128,12 +128,12 @@ namespace Obnelio.ToadsWorld.Layers.Game
             OnInputReceived(jump, move);
         }
 
-        private void OnTouchesEnded(List<CCTouch> arg1, CCEvent arg2)
+        private void OnTouchesEnded(List<CCTouch> touches, CCEvent touchEvent)
         {
             var jump = false;
             var move = false;
 
-            foreach (var touch in arg1)
+            foreach (var touch in touches)
             {
                 if (IsJumpControl(touch))
                 {
@@ -148,20 +148,20 @@ namespace Obnelio.ToadsWorld.Layers.Game
             OnInputLost(jump, move);
         }
 
-        private void OnKeyPressed(CCEventKeyboard obj)
+        private void OnKeyPressed(CCEventKeyboard keyEvent)
         {
-            OnInputReceived(obj.Keys == SettingsManager.Current.KeyboardKeyJump, obj.Keys == SettingsManager.Current.KeyboardKeyMove);
+            OnInputReceived(keyEvent.Keys == SettingsManager.Current.KeyboardKeyJump, keyEvent.Keys == SettingsManager.Current.KeyboardKeyMove);
         }
 
-        private void OnKeyReleased(CCEventKeyboard obj)
+        private void OnKeyReleased(CCEventKeyboard keyEvent)
         {
-            OnInputLost(obj.Keys == SettingsManager.Current.KeyboardKeyJump, obj.Keys == SettingsManager.Current.KeyboardKeyMove);
+            OnInputLost(keyEvent.Keys == SettingsManager.Current.KeyboardKeyJump, keyEvent.Keys == SettingsManager.Current.KeyboardKeyMove);
         }
 
-        private void OnGamepadButtonStatus(CCEventGamePadButton obj)
+        private void OnGamepadButtonStatus(CCEventGamePadButton buttonEvent)
         {
-            var jumpButtonStatus = (CCGamePadButtonStatus)(SettingsManager.Current.GamepadButtonJump.GetValue(obj));
-            var moveButtonStatus = (CCGamePadButtonStatus)(SettingsManager.Current.GamepadButtonMove.GetValue(obj));
+            var jumpButtonStatus = (CCGamePadButtonStatus)(SettingsManager.Current.GamepadButtonJump.GetValue(buttonEvent));
+            var moveButtonStatus = (CCGamePadButtonStatus)(SettingsManager.Current.GamepadButtonMove.GetValue(buttonEvent));
 
             // A single gamepad event can both press and release, so both calls are made; a button
             // that is neither changes nothing.

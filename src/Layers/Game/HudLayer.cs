@@ -112,9 +112,9 @@ namespace Obnelio.ToadsWorld.Layers.Game
             Schedule(LevelTitleTick);
         }
 
-        private void OnKeyPressed(CCEventKeyboard obj)
+        private void OnKeyPressed(CCEventKeyboard keyEvent)
         {
-            if (obj.Keys == CCKeys.Escape || obj.Keys == CCKeys.Pause)
+            if (keyEvent.Keys == CCKeys.Escape || keyEvent.Keys == CCKeys.Pause)
             {
                 // Escape, Pause, Start and Back all go through the pause button so they behave
                 // like a tap.
@@ -122,9 +122,9 @@ namespace Obnelio.ToadsWorld.Layers.Game
             }
         }
 
-        private void OnGamepadButtonStatus(CCEventGamePadButton obj)
+        private void OnGamepadButtonStatus(CCEventGamePadButton buttonEvent)
         {
-            if (obj.Start == CCGamePadButtonStatus.Pressed || obj.Back == CCGamePadButtonStatus.Pressed)
+            if (buttonEvent.Start == CCGamePadButtonStatus.Pressed || buttonEvent.Back == CCGamePadButtonStatus.Pressed)
             {
                 _pauseButton.Activate();
             }

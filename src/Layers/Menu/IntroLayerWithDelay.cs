@@ -54,7 +54,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			}
 		}
 
-		void OnTouchesBegan( List<CCTouch> arg1, CCEvent arg2 ) {
+		void OnTouchesBegan( List<CCTouch> touches, CCEvent touchEvent ) {
 			Unschedule( Tick );
 		    initEvent.WaitOne();
 			SceneManager.Current.StartMainMenuScene();

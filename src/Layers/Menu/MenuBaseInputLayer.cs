@@ -55,7 +55,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
             _inputElements.Clear();
         }
 
-        void OnKeyPressed(CCEventKeyboard obj)
+        void OnKeyPressed(CCEventKeyboard keyEvent)
         {
             if (_inputElements.Any())
             {
@@ -63,7 +63,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 
                 // End, Home and any unmapped key leave the input as None, which ProcessInput
                 // ignores.
-                switch (obj.Keys)
+                switch (keyEvent.Keys)
                 {
                     case CCKeys.Up:
                         input = Input.PreviousInput;
@@ -92,14 +92,14 @@ namespace Obnelio.ToadsWorld.Layers.Menu
             }            
         }
 
-        void OnGamepadButtonStatus(CCEventGamePadButton obj)
+        void OnGamepadButtonStatus(CCEventGamePadButton buttonEvent)
         {
             if (_inputElements.Any())
             {
                 Input input = Input.None;
 
                 // Only button A is mapped; every other button reaches ProcessInput as None.
-                if (obj.A == CCGamePadButtonStatus.Pressed)
+                if (buttonEvent.A == CCGamePadButtonStatus.Pressed)
                 {
                     input = Input.Select;
                 }
@@ -108,7 +108,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
             }
         }
 
-        void OnGamepadDPadStatus(CCEventGamePadDPad obj)
+        void OnGamepadDPadStatus(CCEventGamePadDPad dpadEvent)
         {
             if (_inputElements.Any())
             {
@@ -116,19 +116,19 @@ namespace Obnelio.ToadsWorld.Layers.Menu
                 // Down, Up, Left, Right is used.
                 Input input = Input.None;
 
-                if (obj.Down == CCGamePadButtonStatus.Pressed)
+                if (dpadEvent.Down == CCGamePadButtonStatus.Pressed)
                 {
                     input = Input.NextInput;
                 }
-                else if (obj.Up == CCGamePadButtonStatus.Pressed)
+                else if (dpadEvent.Up == CCGamePadButtonStatus.Pressed)
                 {
                     input = Input.PreviousInput;
                 }
-                else if (obj.Left == CCGamePadButtonStatus.Pressed)
+                else if (dpadEvent.Left == CCGamePadButtonStatus.Pressed)
                 {
                     input = Input.PreviousSubInput;
                 }
-                else if (obj.Right == CCGamePadButtonStatus.Pressed)
+                else if (dpadEvent.Right == CCGamePadButtonStatus.Pressed)
                 {
                     input = Input.NextSubInput;
                 }

@@ -174,22 +174,22 @@ namespace Obnelio.ToadsWorld.Layers.Menu
         /// Only the first touch is tracked. Further fingers are ignored, and no check is made on
         /// where the touch began.
         /// </summary>
-        public void OnTouchesBegan(System.Collections.Generic.List<CCTouch> arg1, CCEvent arg2)
+        public void OnTouchesBegan(System.Collections.Generic.List<CCTouch> touches, CCEvent touchEvent)
         {
-            if (arg1.Any())
+            if (touches.Any())
             {
-                _startTouchPoint = arg1.First().Location;
+                _startTouchPoint = touches.First().Location;
                 // The scroller's position at touch-down is the base for the drag offsets applied
                 // while the finger moves.
                 _currentScrollPosition = Scroller.Position.X;
             }
         }
 
-        public void OnTouchesMoved(System.Collections.Generic.List<CCTouch> arg1, CCEvent arg2)
+        public void OnTouchesMoved(System.Collections.Generic.List<CCTouch> touches, CCEvent touchEvent)
         {
-            if (arg1.Any())
+            if (touches.Any())
             {
-                var touchPoint = arg1.First().Location;
+                var touchPoint = touches.First().Location;
 
                 // The drag is absolute, not incremental: base position plus the total finger
                 // travel since touch-down. This way small per-event errors cannot add up.
@@ -200,9 +200,9 @@ namespace Obnelio.ToadsWorld.Layers.Menu
             }
         }
 
-        public void OnTouchesEnded(System.Collections.Generic.List<CCTouch> arg1, CCEvent arg2)
+        public void OnTouchesEnded(System.Collections.Generic.List<CCTouch> touches, CCEvent touchEvent)
         {
-            if (arg1.Any())
+            if (touches.Any())
             {
                 // This records where the drag left the scroller. OnTouchesBegan reloads the
                 // position on the next touch anyway.

@@ -196,7 +196,7 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 		/// <summary>
 		/// Reached only from the quit item, which exists only without a touch screen.
 		/// </summary>
-		private void QuitApp (object obj)
+		private void QuitApp (object sender)
 		{
 			SceneManager.Current.ApplicationService.QuitApp ();
 		}

@@ -172,15 +172,15 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 		/// <summary>
 		/// "BACK" deletes the last character; any other key appends its printable character.
 		/// </summary>
-		private void OnKeyboardEvent(CCKeyboardEvent obj)
+		private void OnKeyboardEvent(CCKeyboardEvent keyboardEvent)
 		{
-			if (obj.SpecialChar == "BACK")
+			if (keyboardEvent.SpecialChar == "BACK")
 			{
 				_playerTextField.RemoveFromEnd(true);
 				return;
 			}
 
-			_playerTextField.Append(obj.PrintChar, true);
+			_playerTextField.Append(keyboardEvent.PrintChar, true);
 		}
 
 		/// <summary>

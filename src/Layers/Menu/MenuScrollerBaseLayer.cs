@@ -164,20 +164,20 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 		/// Only the first touch is used; the scroll start position is taken from it when the touch
 		/// begins.
 		/// </summary>
-		private void OnTouchesBegan(List<CCTouch> arg1, CCEvent arg2)
+		private void OnTouchesBegan(List<CCTouch> touches, CCEvent touchEvent)
 		{
-			if (arg1.Any())
+			if (touches.Any())
 			{
-				_startTouchPoint = arg1.First().Location;
+				_startTouchPoint = touches.First().Location;
 				_currentScrollPosition = Scroller.Position.Y;
 			}
 		}
 
-		private void OnTouchesMoved(List<CCTouch> arg1, CCEvent arg2)
+		private void OnTouchesMoved(List<CCTouch> touches, CCEvent touchEvent)
 		{
-			if (arg1.Any())
+			if (touches.Any())
 			{
-				var now = arg1.First().Location;
+				var now = touches.First().Location;
 				// The drag offset is added to the scroll position from when the touch began, not
 				// to the last position, so movement does not build up between frames.
 				var scrollPos = _currentScrollPosition + (now.Y - _startTouchPoint.Y);
@@ -185,9 +185,9 @@ namespace Obnelio.ToadsWorld.Layers.Menu
 			}
 		}
 
-		private void OnTouchesEnded(List<CCTouch> arg1, CCEvent arg2)
+		private void OnTouchesEnded(List<CCTouch> touches, CCEvent touchEvent)
 		{
-			if (arg1.Any())
+			if (touches.Any())
 			{
 				_currentScrollPosition = Scroller.Position.Y;
 			}
